@@ -1,0 +1,125 @@
+using ValidationHelpers;
+
+namespace ALMETO.Core
+{
+    /// <summary>
+    /// Representa a Sonda para a calibracão do Sensor Flex
+    /// </summary>
+    public class SondaSensorFlex : Sonda
+    {
+        /// <summary>
+        /// O valor mínimo da lambda para a calibração do Sensor Flex
+        /// </summary>
+        public static readonly decimal MinValorLambdaSensorFlex = -200 / 1000M;
+
+        /// <summary>
+        /// O valor máximo da lambda para a calibração do Sensor Flex
+        /// </summary>
+        public static readonly decimal MaxValorLambdaSensorFlex = 200 / 1000M;
+
+        /// <inheritdoc />
+        public SondaSensorFlex(Unit unit) : base(unit)
+        {
+            // The base constructor has already set a value from the Lambda range. Setting the unit
+            // and value again here makes the final value fall in this class's range.
+            ValueUnit = unit;
+            switch (unit)
+            {
+                case Unit.AfrGasolina:
+                    {
+                        Valor = 68 / 10M;
+                        break;
+                    }
+                case Unit.AfrEtanol:
+                    {
+                        Valor = 42 / 10M;
+                        break;
+                    }
+                case Unit.AfrMetanol:
+                    {
+                        Valor = 3M;
+                        break;
+                    }
+                default:
+                    {
+                        // In Lambda mode this type holds an offset from -0.2 to 0.2, not an
+                        // absolute lambda. It starts at -0.2.
+                        Valor = MinValorLambdaSensorFlex;
+                        break;
+                    }
+            }
+        }
+
+        /// <inheritdoc />
+        public SondaSensorFlex(decimal valor) : base(valor)
+        {
+            // With the default Lambda unit the base constructor has already checked this value,
+            // through the overridden Minimo and Maximo, against -0.2 to 0.2.
+            Valor = valor;
+        }
+
+        /// <inheritdoc />
+        public override decimal Maximo
+        {
+            get
+            {
+                switch (ValueUnit)
+                {
+                    case Unit.AfrGasolina:
+                        return 183 / 10M;
+                    case Unit.AfrEtanol:
+                        return 112 / 10M;
+                    case Unit.AfrMetanol:
+                        return 8M;
+                    default:
+                        // Only the Lambda limits differ from the base. The AFR limits repeat the
+                        // base values.
+                        return 200 / 1000M;
+                }
+            }
+        }
+
+        /// <inheritdoc />
+        public override decimal Minimo
+        {
+            get
+            {
+                switch (ValueUnit)
+                {
+                    case Unit.AfrGasolina:
+                        return 68 / 10M;
+                    case Unit.AfrEtanol:
+                        return 42 / 10M;
+                    case Unit.AfrMetanol:
+                        return 3M;
+                    default:
+                        return -200 / 1000M;
+                }
+            }
+        }
+
+        /// <inheritdoc />
+        public override void ValidateValor()
+        {
+            decimal valorEmLambda;
+            switch (ValueUnit)
+            {
+                case Unit.AfrGasolina:
+                    valorEmLambda = 147 / 10M;
+                    break;
+                case Unit.AfrEtanol:
+                    valorEmLambda = 9M;
+                    break;
+                case Unit.AfrMetanol:
+                    valorEmLambda = 64 / 10M;
+                    break;
+                default:
+                    // The default passed for Lambda is 1, which lies outside this class's range of
+                    // -0.2 to 0.2.
+                    valorEmLambda = 1M;
+                    break;
+            }
+            this.ValidateRange(() => Valor, Valor, Minimo, Maximo, valorEmLambda, ErrorLevel.Error);
+        }
+    }
+}

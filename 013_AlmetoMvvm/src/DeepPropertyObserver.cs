@@ -1,0 +1,162 @@
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using System.Linq;
+using System.ComponentModel;
+using System;
+
+namespace Almeto.Mvvm
+{
+    /// <summary>
+    /// Watches dotted property paths such as "A.B.C" under a weakly held source, one listener for
+    /// each path.
+    /// </summary>
+    public class DeepPropertyObserver
+    {
+        private readonly WeakReference _propertySourceRef;
+
+        private readonly Dictionary<string, DeepPropertyObserverItem> _items =
+            new Dictionary<string, DeepPropertyObserverItem>();
+
+        public DeepPropertyObserver(INotifyPropertyChanged propertySource)
+        {
+            _propertySourceRef = new WeakReference(propertySource);
+        }
+
+        /// <summary>
+        /// A repeated path throws unless overwriteIfExists is set. An overwritten item is not
+        /// cleared, so its observers stay registered.
+        /// </summary>
+        public void AddListener(string propertyPath, Action<object, object, string> action, bool overwriteIfExists = false)
+        {
+            if (_items.ContainsKey(propertyPath) && !overwriteIfExists)
+            {
+                throw new Exception("Already exists an listener to this property.");
+            }
+
+            // The path is split on '.', so "A.B" watches A on the source and B on A's value.
+            _items[propertyPath] = new DeepPropertyObserverItem(GetPropertySource(), propertyPath.Split('.'), action);
+        }
+
+        public void AddListener<TPropertySource, TPropertyType>(Expression<Func<TPropertySource, TPropertyType>> expression, Action<object, object, string> action, bool overwriteIfExists = false)
+        {
+            var path = GetPropertyPath(expression);
+            AddListener(path, action, overwriteIfExists);
+        }
+
+        public void AddListener(MemberExpression expression, Action<object, object, string> action, bool overwriteIfExists = false)
+        {
+            var path = GetPropertyPath(expression);
+            AddListener(path, action, overwriteIfExists);
+        }
+
+        /// <summary>
+        /// Removes the entry without clearing its handlers.
+        /// </summary>
+        protected void RemoveListener(string propertyPath)
+        {
+            _items.Remove(propertyPath);
+        }
+
+        public void ClearHandlers()
+        {
+            foreach (var item in _items)
+            {
+                item.Value.ClearHandlers();
+            }
+
+            _items.Clear();
+        }
+
+        /// <summary>
+        /// Returns null when the source has been collected. The cast throws when the target is not
+        /// an INotifyPropertyChanged.
+        /// </summary>
+        protected INotifyPropertyChanged GetPropertySource()
+        {
+            try
+            {
+                return (INotifyPropertyChanged) _propertySourceRef.Target;
+            }
+            catch
+            {
+                return null;
+            }
+
+
+        }
+
+        protected static string GetPropertyPath<TPropertySource, TPropertyType>(Expression<Func<TPropertySource, TPropertyType>> expression)
+        {
+            return GetPropertyPath((Expression)expression);
+        }
+
+        /// <summary>
+        /// Unwraps the lambda body and conversions, e.g. x =&gt; (object)x.A.B yields "A.B".
+        /// </summary>
+        private static string GetPropertyPath(Expression expression)
+        {
+            if (expression is LambdaExpression)
+            {
+                return GetPropertyPath(((LambdaExpression)expression).Body);
+            }
+
+            if (expression is UnaryExpression)
+            {
+                return GetPropertyPath(((UnaryExpression)expression).Operand);
+
+            }
+
+            if (expression is MemberExpression)
+            {
+                return GetPropertyPath((MemberExpression) expression);
+            }
+
+            // The result of the left-side call is discarded, so a binary body still reaches the
+            // throw below.
+            if (expression is BinaryExpression)
+            {
+                GetPropertyPath(((BinaryExpression) expression).Left);
+            }
+
+            throw new NotSupportedException("Expressão inválida para um observer!");
+        }
+
+        /// <summary>
+        /// Walks the member chain from the outermost member inward, prefixing each parent name.
+        /// </summary>
+        private static string GetPropertyPath(MemberExpression memberExpression)
+        {
+            if (memberExpression == null)
+            {
+                return null;
+            }
+
+            string val = memberExpression.Member.Name;
+
+            var memberExpressionExpression = memberExpression.Expression as MemberExpression;
+
+            if (memberExpressionExpression == null)
+            {
+                var expressionExpression = memberExpression.Expression as UnaryExpression;
+                if (expressionExpression != null)
+                {
+                    memberExpressionExpression = expressionExpression.Operand as MemberExpression;
+                }
+
+                var exressionExpression = memberExpression.Expression as BinaryExpression;
+                if (exressionExpression != null)
+                {
+                    memberExpressionExpression = exressionExpression.Left as MemberExpression;
+                }
+
+            }
+
+            if (memberExpressionExpression != null)
+            {
+                val = string.Concat(GetPropertyPath(memberExpressionExpression), ".", val);
+            }
+
+            return val;
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+
+namespace Almeto.Mvvm
+{
+    public abstract class DelegateCommandBase : CommandBase
+    {
+        public bool IsExecuting { get; private set; }
+
+        public sealed override void Execute(object parameter)
+        {
+            // When the delegate throws, IsExecuting stays true because there is no finally.
+            IsExecuting = true;
+            ExecuteDelegate(parameter);
+            IsExecuting = false;
+        }
+
+        protected abstract void ExecuteDelegate(object parameter);
+
+        /// <summary>
+        /// Exposes the protected raise to callers outside the command.
+        /// </summary>
+        public void CallRaiseCanExecuteChanged(EventArgs args)
+        {
+            RaiseCanExecuteChanged(args);
+        }
+
+        public void CallRaiseCanExecuteChanged()
+        {
+            RaiseCanExecuteChanged();
+        }
+    }
+}
