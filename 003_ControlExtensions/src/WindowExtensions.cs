@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
-using ObjectExtensions;
+using Almeto.Extensions;
 
 namespace ControlExtensions
 {

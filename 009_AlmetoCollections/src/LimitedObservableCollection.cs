@@ -38,7 +38,9 @@ namespace Almeto.Collections
                 // Raises no change event when the value is unchanged.
                 if (_maxItemCount == value) return;
 
+                var oldValue = _maxItemCount;
                 _maxItemCount = value;
+                OnMaxItemCountChanged(oldValue, value);
                 OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("MaxItemCount"));
             }
         }
@@ -50,8 +52,7 @@ namespace Almeto.Collections
 
         protected override void InsertItem(int index, T item)
         {
-            // Only one item is dropped per insert, so lowering the cap leaves existing items in
-            // place until later inserts.
+            // Only one item is dropped per insert; lowering the cap trims the list at once.
             base.InsertItem(index, item);
 
             if (Count > MaxItemCount)

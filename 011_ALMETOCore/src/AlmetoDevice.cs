@@ -1,8 +1,3 @@
-using ALMETO.Core.Messaging;
-using Almeto.Extensions.Code;
-using LibUsbDotNet;
-using LibUsbDotNet.Main;
-
 namespace ALMETO.Core
 {
 	/// <summary>

@@ -11,8 +11,8 @@ namespace ALMETO.Core
         /// </summary>
         public static bool IsValid(AlmetoDevice mapaDevice, SemVersion mapaVersion, AlmetoDevice device, string minVersion = null, string maxVersion = null, string preRealeaseDeveConter = null) =>
             (device == AlmetoDevice.None || mapaDevice == AlmetoDevice.None || device == mapaDevice) // device specific?
-                    && (minVersion == null || mapaVersion == null || (SemVersion)minVersion <= mapaVersion) //min version
-                    && (maxVersion == null || mapaVersion == null || (SemVersion)maxVersion >= mapaVersion) // max version
+                    && (minVersion == null || mapaVersion == null || SemVersion.Parse(minVersion, SemVersionStyles.Any).ComparePrecedenceTo(mapaVersion) <= 0) //min version
+                    && (maxVersion == null || mapaVersion == null || SemVersion.Parse(maxVersion, SemVersionStyles.Any).ComparePrecedenceTo(mapaVersion) >= 0) // max version
                     && (preRealeaseDeveConter == null || mapaVersion == null || mapaVersion.Prerelease.Contains(preRealeaseDeveConter));// pre release contains  dev
     }
 }

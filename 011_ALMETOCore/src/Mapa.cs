@@ -7,6 +7,63 @@ using System.Collections.Generic;
 namespace ALMETO.Core
 {
     /// <summary>
+    /// A map of data by row and load keys: built from its row keys and load keys with every cell at
+    /// default; rows are enumerated in the order of the row keys given.
+    /// </summary>
+    [Serializable]
+    public class Mapa<TData, TCarga, TLinha> : IMapa<TData, TCarga, TLinha>
+        where TData : IEquatable<TData>
+        where TCarga : IEquatable<TCarga>
+        where TLinha : IEquatable<TLinha>
+    {
+        private readonly List<TLinha> _linhas;
+        private readonly IDictionary<TLinha, MapaLinhaItem<TData, TCarga, TLinha>> _linhaMapper;
+
+        public Mapa(IEnumerable<TLinha> linhas, IEnumerable<TCarga> cargas)
+        {
+            _linhas = new List<TLinha>(linhas);
+            _linhaMapper = new Dictionary<TLinha, MapaLinhaItem<TData, TCarga, TLinha>>();
+
+            var listaCargas = new List<TCarga>(cargas);
+            foreach (var linha in _linhas)
+            {
+                var item = new MapaLinhaItem<TData, TCarga, TLinha>(linha);
+                foreach (var carga in listaCargas)
+                    item[carga] = default(TData);
+                _linhaMapper.Add(linha, item);
+            }
+        }
+
+        public TData this[TLinha linha, TCarga carga]
+        {
+            // A row or load key that is not in the map throws KeyNotFoundException.
+            get => _linhaMapper[linha][carga];
+            set => _linhaMapper[linha][carga] = value;
+        }
+
+        public IMapaLinhaItem<TData, TCarga, TLinha> this[TLinha linha] => _linhaMapper[linha];
+
+        public object this[object linha, object carga]
+        {
+            get => this[(TLinha)linha, (TCarga)carga];
+            set => this[(TLinha)linha, (TCarga)carga] = (TData)value;
+        }
+
+        IMapaLinhaItem IMapa.this[object linha] => this[(TLinha)linha];
+
+        public IEnumerator<IMapaLinhaItem<TData, TCarga, TLinha>> GetEnumerator() => CreateEnumerator();
+
+        IEnumerator<IMapaLinhaItem> IEnumerable<IMapaLinhaItem>.GetEnumerator() => CreateEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => CreateEnumerator();
+
+        private IEnumerator<IMapaLinhaItem<TData, TCarga, TLinha>> CreateEnumerator()
+        {
+            return new MapaEnumerator<TData, TCarga, TLinha>(_linhas, this);
+        }
+    }
+
+    /// <summary>
     /// Adapts a sequence of row keys into row items by looking each key up in the map, so the order
     /// of rows follows the key sequence given, not the map's own storage.
     /// </summary>

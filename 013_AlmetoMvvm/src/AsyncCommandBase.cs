@@ -1,4 +1,3 @@
-using Almeto.Extensions.ObjectModel;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.ObjectModel;

@@ -1,4 +1,4 @@
-using ObjectExtensions;
+using Almeto.Extensions;
 using System;
 using System.Windows;
 using System.Windows.Input;
