@@ -18,6 +18,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using AnalisadorLogico2.Properties;
 using AnalisadorLogico2.Resources.Strings;
+using Almeto.Mvvm;
 using LibUsbDotNet;
 using LibUsbDotNet.DeviceNotify;
 using LibUsbDotNet.DeviceNotify.Info;
@@ -366,7 +367,7 @@ namespace AnalisadorLogico2
 					return;
 
 				_sourceRpmChoice = value;
-				RaisePropertyChanged("SourceRpm");
+				RaisePropertyChanged("SourceRpmChoice");
 			}
 		}
 

@@ -1,0 +1,8 @@
+namespace AnalisadorLogico2
+{
+	public enum TriggerEdgeOptions
+	{
+		Rising,
+		Falling
+	}
+}
