@@ -37,6 +37,12 @@ public class StreamTests
         Assert.Equal(7u, reader.ReadUInt32());
         Assert.Equal(9ul, reader.ReadUInt64());
 
+        Assert.Equal(new byte[] { 0, 1, 0xFF, 0xFE, 0, 0, 0, 3 }, Escrever(Endian.BigEndian, w =>
+        {
+            w.Write(new short[] { 1, -2 });
+            w.Write((IEnumerable<int>)new[] { 3 });
+        }));
+
         var little = Escrever(Endian.LittleEndian, w => w.Write((ushort)0x1234));
         Assert.Equal(new byte[] { 0x34, 0x12 }, little);
         reader = new ExtendedBinaryReader(new MemoryStream(little));

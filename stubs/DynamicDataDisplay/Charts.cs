@@ -80,8 +80,6 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts
             DependencyProperty.RegisterAttached("ViewportBounds", typeof(DataRect), typeof(ViewportPanel), new PropertyMetadata(default(DataRect)));
 
         public static void SetViewportBounds(DependencyObject obj, DataRect value) => obj.SetValue(ViewportBoundsProperty, value);
-
-        public static DataRect GetViewportBounds(DependencyObject obj) => (DataRect)obj.GetValue(ViewportBoundsProperty);
     }
 
     public class ViewportHostPanel : ViewportPanel, IPlotterElement
@@ -120,8 +118,6 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts.Navigation
     public class CursorCoordinateGraph : FrameworkElement, IPlotterElement
     {
         public bool ShowHorizontalLine { get; set; } = true;
-
-        public bool ShowVerticalLine { get; set; } = true;
 
         public Plotter Plotter { get; private set; }
 

@@ -73,10 +73,7 @@ namespace LibUsbDotNet.Main
 {
     public enum ErrorCode
     {
-        None = 0,
-        Success = 0,
-        IoTimedOut = -5,
-        DeviceNotFound = -12
+        Success = 0
     }
 
     public enum ReadEndpointID : byte
@@ -155,7 +152,6 @@ namespace LibUsbDotNet.DeviceNotify
     public enum EventType
     {
         DeviceArrival,
-        DeviceQueryRemove,
         DeviceRemoveComplete
     }
 

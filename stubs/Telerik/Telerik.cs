@@ -82,7 +82,7 @@ namespace Telerik.Windows.Controls.Gauge
     {
         public double Min { get; set; }
 
-        public double Max { get; set; } = 100d;
+        public double Max { get; set; }
     }
 
     /// <summary>
