@@ -1,13 +1,13 @@
-using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
+using Almeto.Mvvm;
 
 namespace AnalisadorLogico2
 {
 	/// <summary>
 	/// One channel of the capture: its legend and the points that draw its square wave.
 	/// </summary>
-	public class CanalVm : INotifyPropertyChanged
+	public class CanalVm : PropertyNotificationObject
 	{
 		private string _name;
 		private int _index;
@@ -15,58 +15,28 @@ namespace AnalisadorLogico2
 		private bool _isVisible = true;
 		private Point? _ultimoPonto;
 
-		public event PropertyChangedEventHandler PropertyChanged;
-
 		public string Name
 		{
 			get { return _name; }
-			set
-			{
-				if (_name == value)
-					return;
-
-				_name = value;
-				RaisePropertyChanged("Name");
-			}
+			set { PropertyNotifier.SetAndRaiseIfNecessary(ref _name, value); }
 		}
 
 		public int Index
 		{
 			get { return _index; }
-			set
-			{
-				if (_index == value)
-					return;
-
-				_index = value;
-				RaisePropertyChanged("Index");
-			}
+			set { PropertyNotifier.SetAndRaiseIfNecessary(ref _index, value); }
 		}
 
 		public Color Stroke
 		{
 			get { return _stroke; }
-			set
-			{
-				if (_stroke == value)
-					return;
-
-				_stroke = value;
-				RaisePropertyChanged("Stroke");
-			}
+			set { PropertyNotifier.SetAndRaiseIfNecessary(ref _stroke, value); }
 		}
 
 		public bool IsVisible
 		{
 			get { return _isVisible; }
-			set
-			{
-				if (_isVisible == value)
-					return;
-
-				_isVisible = value;
-				RaisePropertyChanged("IsVisible");
-			}
+			set { PropertyNotifier.SetAndRaiseIfNecessary(ref _isVisible, value); }
 		}
 
 		public ExplicityObservableCollection<Point> Points { get; } = new ExplicityObservableCollection<Point>();
@@ -105,11 +75,6 @@ namespace AnalisadorLogico2
 		public void ZerarPonto()
 		{
 			_ultimoPonto = null;
-		}
-
-		private void RaisePropertyChanged(string propertyName)
-		{
-			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 		}
 	}
 }

@@ -149,10 +149,12 @@ namespace AnalisadorLogico2
 					{
 						MainWindow context = Context;
 						context.Dispatcher.BeginInvoke(new Action(() => context.IsPlaying = false));
-						return this;
+					}
+					else
+					{
+						PedirPagina();
 					}
 
-					PedirPagina();
 					return this;
 				}
 			}
