@@ -120,7 +120,8 @@ namespace AnalisadorLogico2
 		/// <summary>
 		/// Asks for one page at a time and queues each whole page for the screen, until Stop. A page
 		/// that does not come whole within TimerTick is asked for again; after
-		/// MaxTentativasRequestAmostragem attempts the capture stops.
+		/// MaxTentativasRequestAmostragem attempts the capture stops. A reply or tick that runs on
+		/// the reader thread while Stop is told hands over too, so no page is asked for after Stop.
 		/// </summary>
 		private class AmostragemConnectionState : ConnectionState
 		{
@@ -145,6 +146,9 @@ namespace AnalisadorLogico2
 			{
 				lock (_sync)
 				{
+					if (!Context.IsPlaying)
+						return new ConectadoConnectionState();
+
 					if (++Context.TentativasRequestAmostragem >= MaxTentativasRequestAmostragem)
 					{
 						MainWindow context = Context;
@@ -163,6 +167,9 @@ namespace AnalisadorLogico2
 			{
 				lock (_sync)
 				{
+					if (!Context.IsPlaying)
+						return new ConectadoConnectionState();
+
 					int count = Math.Min(e.Count, _dados.Length - _recebidos);
 					Array.Copy(e.Buffer, 0, _dados, _recebidos, count);
 					_recebidos += count;

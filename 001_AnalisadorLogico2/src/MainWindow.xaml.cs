@@ -280,8 +280,8 @@ namespace AnalisadorLogico2
 				SliderAmostragem.IsEnabled = true;
 
 				
-				// Starting playback discards the loaded pages. Pagina -1 makes the counter read
-				// 0/0.
+				// Starting playback discards the loaded pages and those still queued. Pagina -1
+				// makes the counter read 0/0.
 				if (_isPlaying)
 				{
 					PlayButton.ToolTip = "Stop";
@@ -291,6 +291,7 @@ namespace AnalisadorLogico2
 					SalvarButton.IsEnabled = false;
 
 					Paginas.Clear();
+					ScreenDataQueue.Clear();
 
 					Pagina = -1;
 					TotalPagina = 0;
@@ -801,13 +802,15 @@ namespace AnalisadorLogico2
 						{
 							StrokeThickness = 2,
 							Stroke = new SolidColorBrush(Colors.DarkGreen),
-							Value = t
+							Value = t + Offset
 						};
+						Chart.AddToPlotter(line);
 						line.SetBinding(VisibilityProperty, new Binding("VisaoDetalhadaDente")
 						{
 							Source = this,
 							Converter = BooleanToVisibilityConverter
 						});
+						DentesVerticalLines.Add(line);
 
 						var deltaTime = new TextBlock { Text = string.Format("{0:F3}ms", dt * 1000), TextAlignment = TextAlignment.Center };
 						deltaTime.SetBinding(VisibilityProperty, new Binding("VisaoDetalhadaDente")
@@ -815,7 +818,9 @@ namespace AnalisadorLogico2
 							Source = this,
 							Converter = BooleanToVisibilityConverter
 						});
-						Microsoft.Research.DynamicDataDisplay.Charts.ViewportPanel.SetViewportBounds(deltaTime, new DataRect(lastT.Value, -1, dt, 1));
+						Microsoft.Research.DynamicDataDisplay.Charts.ViewportPanel.SetViewportBounds(deltaTime, new DataRect(lastT.Value + Offset, -1, dt, 1));
+						HostPanel.Children.Add(deltaTime);
+						DentesTextBlocks.Add(deltaTime);
 						if (lastDt > 0 && dt > SensibilidadeFalha * lastDt)
 						{
 							// The first gap only sets T0. Each later gap closes one revolution,
@@ -849,7 +854,7 @@ namespace AnalisadorLogico2
 
 								// The label's bounds span the revolution from T0 to T1, so it is
 								// centred over it.
-								Microsoft.Research.DynamicDataDisplay.Charts.ViewportPanel.SetViewportBounds(rpm, new DataRect(t0Aux, -1, dt01Aux, 1));
+								Microsoft.Research.DynamicDataDisplay.Charts.ViewportPanel.SetViewportBounds(rpm, new DataRect(t0Aux + Offset, -1, dt01Aux, 1));
 								HostPanel.Children.Add(rpm);
 								RpmsTextBlocks.Add(rpm);
 							}
@@ -861,7 +866,7 @@ namespace AnalisadorLogico2
 							{
 								StrokeThickness = 2,
 								Stroke = new SolidColorBrush(Colors.Red),
-								Value = t
+								Value = t + Offset
 							};
 							Chart.AddToPlotter(falhaLine);
 							falhaLine.SetBinding(VisibilityProperty, new Binding("VisaoDetalhadaRpm")
