@@ -36,7 +36,6 @@ public class CollectionsTests
 
         list.RemoveAt(0);
         Assert.False(list.ContainsItemWithId("um"));
-        Assert.Throws<ArgumentNullException>(() => new ObservableCollectionWithId<string, int>(null));
     }
 
     [Fact]

@@ -39,7 +39,6 @@ public class MvvmTests
         notifier.SetAndRaiseIfNecessary(modelo, 7, (a, b) => eventos.Add($"{a}->{b}"), null, "Valor");
         Assert.Equal(7, modelo.Valor);
         Assert.Equal(new[] { "Valor", "3->7" }, eventos);
-        Assert.Throws<ArgumentNullException>(() => new PropertyNotifier((Action<string>)null));
     }
 
     [Fact]

@@ -220,6 +220,9 @@ namespace Almeto.Wpf.Player
 
 		private void Stop()
 		{
+			// The stored flag can still be true from the start or an earlier Stop after steps
+			// moved the position, so it is cleared first and OnIsStopedChanged always runs.
+			this._isStoped = false;
 			this.IsStoped = true;
 		}
 

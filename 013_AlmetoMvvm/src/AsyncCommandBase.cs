@@ -74,21 +74,17 @@ namespace Almeto.Mvvm
 
         private async Task ExecuteTaskStack(StackItem currentItem)
         {
-            // Whichever caller reaches a queued item first starts its run; later callers await
-            // that same task instead of starting it again.
-            while (_tasks.TryPeek(out var item))
+            // Waits for the runs queued before this one, in order, then starts and waits for its
+            // own. A run is started by the first caller that reaches it, later callers await that
+            // same task. Each caller then takes one item off the head: every earlier run has
+            // finished by then, so only finished runs leave the queue, once each.
+            foreach (var item in _tasks)
             {
                 await item.Task;
                 if (item == currentItem)
-                {
-                    _tasks.TryDequeue(out item);
                     break;
-                }
-                else
-                {
-                    _tasks.TryDequeue(out item);
-                }
             }
+            _tasks.TryDequeue(out _);
         }
 
         protected abstract Task GetTask(object parameter);

@@ -8,8 +8,14 @@ using Telerik.Windows.Controls.Map;
 
 namespace Telerik.Windows.Controls
 {
+    /// <summary>
+    /// Makes a RadTabItem for each tab given through ItemsSource, as the real control does.
+    /// </summary>
     public class RadTabControl : TabControl
     {
+        protected override DependencyObject GetContainerForItemOverride() => new RadTabItem();
+
+        protected override bool IsItemItsOwnContainerOverride(object item) => item is RadTabItem;
     }
 
     public class RadTabItem : TabItem
