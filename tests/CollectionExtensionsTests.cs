@@ -40,6 +40,11 @@ public class CollectionExtensionsTests
         Assert.Equal(2, numbers.IndexOfElement(30));
         Assert.Equal(-1, numbers.IndexOfElement(35));
         Assert.True(((IEnumerable)numbers).Contains((object)70));
+        var withNull = new[] { null, "a", "b" };
+        Assert.Equal(2, withNull.IndexOfElement("b"));
+        Assert.Equal(-1, withNull.IndexOfElement("c"));
+        Assert.Equal(1, ((IEnumerable)withNull).IndexOfElement((object)"a"));
+        Assert.False(((IEnumerable)withNull).Contains((object)"c"));
         Assert.Equal(10, CollectionExtensions.IEnumerableExtensions.ElementAt(numbers, 0));
         Assert.Equal(70, numbers.ElementAtOrLast(100));
         Assert.Null(new int[0].ElementAtOrLast(2));
@@ -77,10 +82,13 @@ public class CollectionExtensionsTests
         var ascending = new List<int> { 1, 3, 5, 7, 9 };
         Assert.Equal(1, ascending.IndexOfNearestElement(4, n => (IComparable)n));
         Assert.Equal(2, ascending.IndexOfNearestElement(5, n => (IComparable<int>)n, false));
+        Assert.Equal(4, ascending.IndexOfNearestElement(9, n => (IComparable)n));
+        Assert.Equal(4, ascending.IndexOfNearestElement(12, n => (IComparable<int>)n, false));
 
         var inverted = new List<int> { 9, 7, 5, 3, 1 };
         Assert.Equal(2, inverted.IndexOfNearestElement(5, n => (IComparable<int>)n, true));
         Assert.Equal(1, inverted.IndexOfNearestElement(6, n => (IComparable<int>)n, true));
+        Assert.Equal(4, inverted.IndexOfNearestElement(1, n => (IComparable<int>)n, true));
         Assert.Equal(0, new List<int>().IndexOfNearestElement(6, n => (IComparable<int>)n, true));
     }
 }

@@ -29,6 +29,7 @@ public class MathHelpersTests
         Assert.Equal(20m, Interpolator.BiLinear(0, 0, 2, 2, 10m, 20m, 30m, 40m, 0, 2));
         Assert.Equal(55m, Interpolator.BiLinear(0m, 0m, 2m, 2m, 10m, 20m, 30m, 40m, 4m, 1m));
         Assert.Equal(10m, Interpolator.BiLinear(0m, 0m, 0m, 2m, 10m, 20m, 30m, 40m, 4m, 1m));
+        Assert.Equal(30m, Interpolator.BiLinear(0m, 0m, 3m, 1m, 10m, 20m, 30m, 40m, 3m, 0m));
     }
 
     [Fact]
@@ -53,6 +54,7 @@ public class MathHelpersTests
         Assert.Equal(20m, matriz[0, 2]);
         Assert.Equal(30m, matriz[2, 0]);
         Assert.Equal(25m, matriz[1, 1]);
+        Assert.Equal(30m, Interpolator.MatrizInterpolada(10m, 20m, 30m, 40m, 4, 4)[3, 0]);
 
         var porEixos = Interpolator.MatrizInterpolada(10m, 20m, 30m, 40m, new[] { 0m, 5m, 10m }, new[] { 100m, 200m });
         Assert.Equal(new[,] { { 10m, 20m }, { 20m, 30m }, { 30m, 40m } }, porEixos);

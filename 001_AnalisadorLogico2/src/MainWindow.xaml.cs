@@ -926,31 +926,37 @@ namespace AnalisadorLogico2
 		/// The timer is stopped while the state changes, so a tick cannot run against a
 		/// half-switched state. Each new state is given the window, and its Prepare may hand over
 		/// to yet another state. The loop repeats until a state keeps itself, and the timer is then
-		/// re-armed with that state's period.
+		/// re-armed with that state's period, also after a failed action. The UI thread, the
+		/// timer and the USB reader thread all call it, so one call runs at a time.
 		/// </summary>
 		private void ConnectionStateAction(Func<ConnectionState, ConnectionState> action)
 		{
-			try
+			lock (_connectionStateSync)
 			{
-				_connectionStateTimer.Change(Timeout.Infinite, Timeout.Infinite);
-				ConnectionState oldState = _connectionState;
-
-				_connectionState = action(_connectionState);
-				while (_connectionState != oldState)
+				try
 				{
-					oldState.Dispose();
-					_connectionState.Context = this;
+					_connectionStateTimer.Change(Timeout.Infinite, Timeout.Infinite);
+					ConnectionState oldState = _connectionState;
 
-					oldState = _connectionState;
-					_connectionState = _connectionState.Prepare();
+					_connectionState = action(_connectionState);
+					while (_connectionState != oldState)
+					{
+						oldState.Dispose();
+						_connectionState.Context = this;
+
+						oldState = _connectionState;
+						_connectionState = _connectionState.Prepare();
+					}
 				}
-
-				_connectionStateTimer.Change(_connectionState.TimerTick, _connectionState.TimerTick);
-			}
-			catch (Exception)
-			{
-				if (oldCulture == Settings.Default.AppCulture)
-					throw new Exception();
+				catch (Exception)
+				{
+					if (oldCulture == Settings.Default.AppCulture)
+						throw;
+				}
+				finally
+				{
+					_connectionStateTimer.Change(_connectionState.TimerTick, _connectionState.TimerTick);
+				}
 			}
 		}
 
@@ -994,73 +1000,76 @@ namespace AnalisadorLogico2
 				// sample count, then fixed pages of count*4 bytes, all at amostragem 1. Version 1
 				// has pages that each carry their own header. Version 2 adds the 32 legend records
 				// before the pages.
-				var rd = new BinaryReader(open.OpenFile());
-				string header = rd.ReadString();
-				if (header != "CAV")
+				using (var rd = new BinaryReader(open.OpenFile()))
 				{
-					MessageBox.Show(LogicAnalyzerStrings.ArquivosDadosInvalidosLabel, LogicAnalyzerStrings.ErroLabel, MessageBoxButton.OK, MessageBoxImage.Error);
-					return;
-				}
-
-				Paginas.Clear();
-
-				var versao = rd.ReadUInt16();
-
-				ComboBoxPontos.IsEnabled = false;
-				SliderAmostragem.IsEnabled = false;
-
-				switch (versao)
-				{
-					case 0:
-						{
-							ushort numDados = rd.ReadUInt16();
-							// Page count comes from the whole stream length. For example, 4096
-							// samples make 16384-byte pages.
-							long numPaginas = rd.BaseStream.Length/(numDados*4);
-
-							for (int i = 0; i < numPaginas; i++)
-							{
-								byte[] dados = rd.ReadBytes(numDados*4);
-								Paginas.Add(new Pagina
-								{
-									NumDados = numDados,
-									Amostragem = 1,
-									Dados = dados
-								});
-							}
-						}
-						break;
-					case 1:
-						ReadPages(rd);
-						break;
-					case 2:
-						{
-							for (int i = 0; i < CanaisVMs.Length; i++)
-							{
-								// Legend records are read in array order and must match the write
-								// order in OnSalvarButtonClick and SaveLegendaAtual.
-								CanaisVMs[i].Index = rd.ReadInt32();
-								CanaisVMs[i].IsVisible = rd.ReadBoolean();
-								CanaisVMs[i].Name = rd.ReadString();
-								byte[] col = rd.ReadBytes(4);
-								var color = System.Windows.Media.Color.FromArgb(col[3], col[0], col[1], col[2]);
-								CanaisVMs[i].Stroke = color;
-							}
-							ReadPages(rd);
-						}
-						break;
-					default:
-						MessageBox.Show(LogicAnalyzerStrings.VersaoNaoSuportadaLabel, LogicAnalyzerStrings.ErroLabel, MessageBoxButton.OK, MessageBoxImage.Error);
+					string header = rd.ReadString();
+					if (header != "CAV")
+					{
+						MessageBox.Show(LogicAnalyzerStrings.ArquivosDadosInvalidosLabel, LogicAnalyzerStrings.ErroLabel, MessageBoxButton.OK, MessageBoxImage.Error);
 						return;
+					}
+
+					Paginas.Clear();
+
+					var versao = rd.ReadUInt16();
+
+					ComboBoxPontos.IsEnabled = false;
+					SliderAmostragem.IsEnabled = false;
+
+					switch (versao)
+					{
+						case 0:
+							{
+								ushort numDados = rd.ReadUInt16();
+								// Page count comes from the whole stream length. For example, 4096
+								// samples make 16384-byte pages.
+								long numPaginas = rd.BaseStream.Length/(numDados*4);
+
+								for (int i = 0; i < numPaginas; i++)
+								{
+									byte[] dados = rd.ReadBytes(numDados*4);
+									Paginas.Add(new Pagina
+									{
+										NumDados = numDados,
+										Amostragem = 1,
+										Dados = dados
+									});
+								}
+							}
+							break;
+						case 1:
+							ReadPages(rd);
+							break;
+						case 2:
+							{
+								for (int i = 0; i < CanaisVMs.Length; i++)
+								{
+									// Legend records are read in array order and must match the write
+									// order in OnSalvarButtonClick and SaveLegendaAtual.
+									CanaisVMs[i].Index = rd.ReadInt32();
+									CanaisVMs[i].IsVisible = rd.ReadBoolean();
+									CanaisVMs[i].Name = rd.ReadString();
+									byte[] col = rd.ReadBytes(4);
+									var color = System.Windows.Media.Color.FromArgb(col[3], col[0], col[1], col[2]);
+									CanaisVMs[i].Stroke = color;
+								}
+								ReadPages(rd);
+							}
+							break;
+						default:
+							MessageBox.Show(LogicAnalyzerStrings.VersaoNaoSuportadaLabel, LogicAnalyzerStrings.ErroLabel, MessageBoxButton.OK, MessageBoxImage.Error);
+							return;
+					}
+					Pagina = 0;
+					TotalPagina = Paginas.Count;
+					// Setting PaginaAtual processes and draws the first page; a file with no pages
+					// leaves the chart empty.
+					PaginaAtual = Paginas.Count > 0 ? Paginas[Pagina] : (Pagina?)null;
+					AnteriorButton.IsEnabled = false;
+					ProximoButton.IsEnabled = true;
+					PaginaText.Text = (Pagina + 1) + "/" + TotalPagina;
+					PaginaText.Visibility = Visibility.Visible;
 				}
-				Pagina = 0;
-				TotalPagina = Paginas.Count;
-				// Setting PaginaAtual processes and draws the first page.
-				PaginaAtual = Paginas[Pagina];
-				AnteriorButton.IsEnabled = false;
-				ProximoButton.IsEnabled = true;
-				PaginaText.Text = (Pagina + 1) + "/" + TotalPagina;
-				PaginaText.Visibility = Visibility.Visible;
 			}
 		}
 
@@ -1078,19 +1087,19 @@ namespace AnalisadorLogico2
 			
 			// No dialog is shown; the default legend file for the current language is opened
 			// directly from FileName.
-			var rd = new BinaryReader(open.OpenFile());
-			
-
-			rd.ReadString();
-			rd.ReadUInt16();
-			for (int i = 0; i < CanaisVMs.Length; i++)
+			using (var rd = new BinaryReader(open.OpenFile()))
 			{
-				CanaisVMs[i].Index = rd.ReadInt32();
-				CanaisVMs[i].IsVisible = rd.ReadBoolean();
-				CanaisVMs[i].Name = rd.ReadString();
-				byte[] col = rd.ReadBytes(4);
-				var color = System.Windows.Media.Color.FromArgb(col[3], col[0], col[1], col[2]);
-				CanaisVMs[i].Stroke = color;
+				rd.ReadString();
+				rd.ReadUInt16();
+				for (int i = 0; i < CanaisVMs.Length; i++)
+				{
+					CanaisVMs[i].Index = rd.ReadInt32();
+					CanaisVMs[i].IsVisible = rd.ReadBoolean();
+					CanaisVMs[i].Name = rd.ReadString();
+					byte[] col = rd.ReadBytes(4);
+					var color = System.Windows.Media.Color.FromArgb(col[3], col[0], col[1], col[2]);
+					CanaisVMs[i].Stroke = color;
+				}
 			}
 		}
 
@@ -1116,12 +1125,15 @@ namespace AnalisadorLogico2
 
 		private void OnProximo(object sender, RoutedEventArgs routedEventArgs)
 		{
+			if (Paginas.Count == 0)
+				return;
 			Pagina++;
 			// Stops at the last page and disables Next there.
 			if (Pagina >= Paginas.Count - 1)
 			{
 				Pagina = Paginas.Count - 1;
 				ProximoButton.IsEnabled = false;
+				AnteriorButton.IsEnabled = Pagina > 0;
 			}
 			else
 			{
@@ -1139,11 +1151,14 @@ namespace AnalisadorLogico2
 
 		private void OnAnterior(object sender, RoutedEventArgs routedEventArgs)
 		{
+			if (Paginas.Count == 0)
+				return;
 			Pagina--;
 			if (Pagina <= 0)
 			{
 				Pagina = 0;
 				AnteriorButton.IsEnabled = false;
+				ProximoButton.IsEnabled = Paginas.Count > 1;
 			}
 			else
 			{
@@ -1553,6 +1568,8 @@ namespace AnalisadorLogico2
 					_usbDevice = null;
 				}
 
+				if (_mainUsbDevice != null && _mainUsbDevice.IsOpen)
+					_mainUsbDevice.Close();
 				_mainUsbDevice = null;
 			}
 			ConexaoIndicator.Fill = Brushes.Red;
@@ -1771,6 +1788,7 @@ namespace AnalisadorLogico2
 
 		private ScreenState _screenState;
 		private ConnectionState _connectionState;
+		private readonly object _connectionStateSync = new object();
 		private Timer _connectionStateTimer;
 		private System.Windows.Threading.DispatcherTimer _screenStateTimer;
 

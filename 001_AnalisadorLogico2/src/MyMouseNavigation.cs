@@ -93,8 +93,9 @@ namespace AnalisadorLogico2
             isSelecting = false;
 
             // Only the left Ctrl key triggers zooming to the selection. The adorner border is the
-            // last screen rectangle drawn, converted to data coordinates.
-            if (Keyboard.IsKeyDown(Key.LeftCtrl))
+            // last screen rectangle drawn, converted to data coordinates; a click with no drag
+            // leaves it without width and does not zoom.
+            if (Keyboard.IsKeyDown(Key.LeftCtrl) && selectionAdorner.Border.Value.Width > 0)
             {
                 Viewport.Visible = CoerceVisible(selectionAdorner.Border.Value.ScreenToViewport(Viewport.Transform));
                 ClearSelection();
@@ -112,13 +113,12 @@ namespace AnalisadorLogico2
                 int delta = -e.Delta;
 
                 Point p = p0.ScreenToViewport(Viewport.Transform);
-                // Integer division: a standard 120-unit notch gives 1 × 1.2 = 1.2. Deltas below
-                // 120 give a factor of 0, and two notches in one event give 2.4, not 1.44.
-                double zoomFactor = Math.Abs(delta / 120) * 1.2;
+                // Each 120-unit notch compounds a factor of 1.2: one notch gives 1.2, two in one
+                // event give 1.44, and a part of a notch gives a part of the step.
+                double zoomFactor = Math.Pow(1.2, Math.Abs(delta / 120.0));
 
                 // Inverting the factor makes wheel-up shrink the visible X range (zoom in) and
-                // wheel-down enlarge it. A zero factor becomes infinity here, and any exception
-                // that results is swallowed by the empty catch.
+                // wheel-down enlarge it. Any exception that results is swallowed by the empty catch.
                 if (delta < 0)
                     zoomFactor = 1 / zoomFactor;
 

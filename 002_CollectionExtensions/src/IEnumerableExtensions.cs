@@ -85,7 +85,7 @@ namespace CollectionExtensions
             int i = 0;
             foreach (var item in source)
             {
-                if (item.Equals(element))
+                if (Equals(item, element))
                     return i;
                 i++;
             }
@@ -97,7 +97,7 @@ namespace CollectionExtensions
             int i = 0;
             foreach (var item in source)
             {
-                if (item.Equals(element))
+                if (Equals(item, element))
                     return i;
                 i++;
             }

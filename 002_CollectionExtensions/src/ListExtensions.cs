@@ -19,12 +19,14 @@ namespace CollectionExtensions
         static int IndexOfNearestElement<T>(IList<T> list, object value, Func<T, IComparable> predicate, int min, int max)
         {
             // Moving up keeps index as the new min, so the search ends when index equals min and
-            // returns that lower bound. For keys 1, 3, 5 and value 4: index 1 (3 < 4), then min 1,
-            // max 2, index 1 equals min, so it returns 1.
+            // returns the upper bound if its key is at or below value, else the lower bound. For
+            // keys 1, 3, 5 and value 4: index 1 (3 < 4), then min 1, max 2, 5 > 4, so it returns 1.
             var index = (max + min) / 2;
             var val = predicate(list[index]).CompareTo(value);
-            if (val == 0 || index == min)
+            if (val == 0)
                 return index;
+            if (index == min)
+                return predicate(list[max]).CompareTo(value) <= 0 ? max : min;
             if (val < 0)
                 return IndexOfNearestElement(list, value, predicate, index, max);
             else return IndexOfNearestElement(list, value, predicate, min, index);
@@ -44,8 +46,10 @@ namespace CollectionExtensions
         {
             var index = (max + min) / 2;
             var val = predicate(list[index]).CompareTo(value);
-            if (val == 0 || index == min)
+            if (val == 0)
                 return index;
+            if (index == min)
+                return predicate(list[max]).CompareTo(value) <= 0 ? max : min;
             if (val < 0)
                 return IndexOfNearestElement(list, value, predicate, index, max);
             else return IndexOfNearestElement(list, value, predicate, min, index);
@@ -55,8 +59,10 @@ namespace CollectionExtensions
         {
             var index = (max + min) / 2;
             var val = predicate(list[index]).CompareTo(value);
-            if (val == 0 || index == min)
+            if (val == 0)
                 return index;
+            if (index == min)
+                return predicate(list[max]).CompareTo(value) >= 0 ? max : min;
             // In a descending list a key below value means the target lies at lower indices, so
             // the bounds move the opposite way to the ascending search.
             if (val < 0)

@@ -262,8 +262,8 @@ namespace Almeto.Wpf.Player
 
 		private void StepForward(TimeSpan? step)
 		{
-			// A null argument falls back to the default step.
-			this.CurrentInstant += step ?? this.DefaultStepForwardStep;
+			// A null argument falls back to the default step; the position stops at MaximumInstant.
+			this.CurrentInstant = TimeSpan.FromTicks(Math.Min(this.MaximumInstant.Ticks, (this.CurrentInstant + (step ?? this.DefaultStepForwardStep)).Ticks));
 		}
 
 		#endregion
@@ -280,7 +280,7 @@ namespace Almeto.Wpf.Player
 
 		private void StepBackward(TimeSpan? step)
 		{
-			this.CurrentInstant -= step ?? this.DefaultStepBackwardStep;
+			this.CurrentInstant = TimeSpan.FromTicks(Math.Max(this.MinimumInstant.Ticks, (this.CurrentInstant - (step ?? this.DefaultStepBackwardStep)).Ticks));
 		}
 
 		#endregion
@@ -315,7 +315,9 @@ namespace Almeto.Wpf.Player
 
 		private void DecreasePlayerRatio(double? amount)
 		{
-			this.PlayerRatio -= amount ?? this.DefaultDecreasePlayerRatioAmount;
+			// The ratio stays above zero, so playback never freezes or runs backward.
+			if (this.PlayerRatio > (amount ?? this.DefaultDecreasePlayerRatioAmount))
+				this.PlayerRatio -= amount ?? this.DefaultDecreasePlayerRatioAmount;
 		}
 
 		#endregion

@@ -88,11 +88,10 @@ namespace MathHelpers {
         public static decimal BiLinear(decimal x0, decimal y0, decimal xn, decimal yn, decimal f00, decimal f0n, decimal fn0, decimal fnn, decimal x, decimal y) {
             // A zero-width or zero-height rectangle returns f00 for every x and y.
             if (xn == x0 || yn == y0) return f00;
-            return 1 / ((xn - x0) * (yn - y0)) *
-                                             (f00 * ((xn - x) * (yn - y)) +
+            return (f00 * ((xn - x) * (yn - y)) +
                                               fn0 * ((x - x0) * (yn - y)) +
                                               f0n * ((xn - x) * (y - y0)) +
-                                              fnn * ((x - x0) * (y - y0)));
+                                              fnn * ((x - x0) * (y - y0))) / ((xn - x0) * (yn - y0));
         }
 
         public static decimal BiLinear(decimal x0, decimal y0, decimal xn, decimal yn, decimal f00, decimal f0n, decimal fn0, decimal fnn, decimal x, decimal y, int precisao) {
@@ -105,11 +104,10 @@ namespace MathHelpers {
         /// </summary>
         public static decimal BiLinear(int x0, int y0, int xn, int yn, decimal f00, decimal f0n, decimal fn0, decimal fnn, int x, int y) {
             if (xn == x0 || yn == y0) return f00;
-            return 1 / (decimal)((xn - x0) * (yn - y0)) *
-                                             (f00 * ((xn - x) * (yn - y)) +
+            return (f00 * ((xn - x) * (yn - y)) +
                                               fn0 * ((x - x0) * (yn - y)) +
                                               f0n * ((xn - x) * (y - y0)) +
-                                              fnn * ((x - x0) * (y - y0)));
+                                              fnn * ((x - x0) * (y - y0))) / (decimal)((xn - x0) * (yn - y0));
         }
 
         public static decimal BiLinear(int x0, int y0, int xn, int yn, decimal f00, decimal f0n, decimal fn0, decimal fnn, int x, int y, int precisao) {
@@ -360,11 +358,10 @@ namespace MathHelpers {
             if (y >= yn) return LinearBoxed(x0, f0n, xn, fnn, x);
 
             // Only reached strictly inside the rectangle, so the area is nonzero.
-            return 1 / ((xn - x0) * (yn - y0)) *
-                                             (f00 * ((xn - x) * (yn - y)) +
+            return (f00 * ((xn - x) * (yn - y)) +
                                               fn0 * ((x - x0) * (yn - y)) +
                                               f0n * ((xn - x) * (y - y0)) +
-                                              fnn * ((x - x0) * (y - y0)));
+                                              fnn * ((x - x0) * (y - y0))) / ((xn - x0) * (yn - y0));
         }
 
         public static decimal BiLinearBoxed(decimal x0, decimal y0, decimal xn, decimal yn, decimal f00, decimal f0n, decimal fn0, decimal fnn, decimal x, decimal y, int precisao) {
@@ -400,11 +397,10 @@ namespace MathHelpers {
             if (y <= y0) return LinearBoxed(x0, f00, xn, fn0, x);
             if (y >= yn) return LinearBoxed(x0, f0n, xn, fnn, x);
 
-            return 1 / (decimal)((xn - x0) * (yn - y0)) *
-                                             (f00 * (xn - x) * (yn - y) +
+            return (f00 * (xn - x) * (yn - y) +
                                               fn0 * (x - x0) * (yn - y) +
                                               f0n * (xn - x) * (y - y0) +
-                                              fnn * (x - x0) * (y - y0));
+                                              fnn * (x - x0) * (y - y0)) / (decimal)((xn - x0) * (yn - y0));
         }
 
         /// <summary>
@@ -440,11 +436,10 @@ namespace MathHelpers {
             if (y <= y0) return LinearBoxed(x0, f00, xn, fn0, x);
             if (y >= yn) return LinearBoxed(x0, f0n, xn, fnn, x);
 
-            return Decimal.Round(1 / (decimal)((xn - x0) * (yn - y0)) *
-                                             (f00 * (xn - x) * (yn - y) +
+            return Decimal.Round((f00 * (xn - x) * (yn - y) +
                                               fn0 * (x - x0) * (yn - y) +
                                               f0n * (xn - x) * (y - y0) +
-                                              fnn * (x - x0) * (y - y0)), precisao);
+                                              fnn * (x - x0) * (y - y0)) / (decimal)((xn - x0) * (yn - y0)), precisao);
         }
         #endregion
 

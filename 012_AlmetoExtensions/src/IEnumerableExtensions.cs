@@ -82,7 +82,7 @@ namespace Almeto.Extensions
 
             foreach (var item in source)
             {
-                if (item.Equals(element))
+                if (Equals(item, element))
                     return indice;
 
                 indice++;
@@ -96,8 +96,7 @@ namespace Almeto.Extensions
 
             foreach (var item in source)
             {
-                // A null item throws NullReferenceException here.
-                if (item.Equals(element))
+                if (Equals(item, element))
                     return indice;
 
                 indice++;
