@@ -39,7 +39,7 @@ public class CollectionsTests
     }
 
     [Fact]
-    public void RecentFileListMovesARepeatedPathToTheFront()
+    public void RecentFileListMovesARepeatedPathToTheNewestPlace()
     {
         var recent = new RecentFileList { MaxItemCount = 3 };
         recent.Add("a.alo");
@@ -47,22 +47,26 @@ public class CollectionsTests
         recent.Add("c.alo");
         recent.Add("b.alo");
 
-        Assert.Equal(new[] { "b.alo", "a.alo", "c.alo" }, recent);
+        Assert.Equal(new[] { "a.alo", "c.alo", "b.alo" }, recent);
+        recent.Add("d.alo");
+        Assert.Equal(new[] { "c.alo", "b.alo", "d.alo" }, recent);
     }
 
     [Fact]
     public void TimedCollectionExpiresItemsAndClearsThem()
     {
         var items = new TimedObservableCollection<string>(TimeSpan.FromMilliseconds(20));
+        items.Add("troca");
+        items[0] = new TimedItem<string>("fica", true);
         items.Add("some");
-        items.Add(new TimedItem<string>("fica", true));
         var fechado = new TimedItem<string>("fechado", true);
         items.Add(fechado);
         fechado.Close();
 
         var deadline = DateTime.UtcNow.AddSeconds(5);
-        while (!items[0].Timed && DateTime.UtcNow < deadline)
+        while (!items[1].Timed && DateTime.UtcNow < deadline)
             Thread.Sleep(10);
+        Thread.Sleep(50);
 
         items.ClearTimeds();
         Assert.Single(items);

@@ -190,7 +190,9 @@ public class DeviceOptionTests
         PorModelo,
         Sempre,
         [OptionExistenceCondition(VendorFunctionEnabled = "Revenda")]
-        DeRevenda
+        DeRevenda,
+        [OptionExistenceCondition(VendorFunctionEnabled = "SemConfiguracao")]
+        SemConfiguracao
     }
 
     public class FuncaoRevenda
@@ -249,6 +251,7 @@ public class DeviceOptionTests
 
             configuracoes.Revenda = new FuncaoRevenda { IsEnabled = true };
             Assert.True(OptionExistenceConditionAttribute.Exists(Opcao.DeRevenda, AlmetoDevice.EfiV1, null));
+            Assert.True(OptionExistenceConditionAttribute.Exists(Opcao.SemConfiguracao, AlmetoDevice.EfiV1, null));
 
             SettingsProxy.Proxy.Settings = null;
             Assert.True(OptionExistenceConditionAttribute.Exists(Opcao.DeRevenda, AlmetoDevice.EfiV1, null));

@@ -81,6 +81,9 @@ public class StreamTests
         Assert.Equal(new byte[] { 9, 8 }, reader.ReadToEnd());
         Assert.Empty(reader.ReadToEnd());
 
+        dados = Escrever(Endian.LittleEndian, w => w.WriteString("ação"));
+        Assert.Equal("ação", new ExtendedBinaryReader(new MemoryStream(dados)).ReadString(dados.Length));
+
         reader = new ExtendedBinaryReader(new MemoryStream(new byte[] { 1, 0, 5 }));
         Assert.Equal(new short[] { 1, 5 }, reader.ReadShorts(4));
         Assert.Throws<EndOfStreamException>(() => new ExtendedBinaryReader(new MemoryStream(new byte[] { 65 })).ReadCString());
@@ -120,6 +123,18 @@ public class StreamTests
         var lido = new byte[3];
         Assert.Equal(3, new ASCIIStream(ms).Read(lido, 0, 3));
         Assert.Equal(new byte[] { 0xA7, 0x00, 0xFF }, lido);
+
+        var picado = new ASCIIStream(new LeituraCurta(Encoding.ASCII.GetBytes("A700FF")));
+        lido = new byte[3];
+        Assert.Equal(2, picado.Read(lido, 0, 3));
+        Assert.Equal(1, picado.Read(lido, 2, 1));
+        Assert.Equal(new byte[] { 0xA7, 0x00, 0xFF }, lido);
+    }
+
+    private class LeituraCurta : MemoryStream
+    {
+        public LeituraCurta(byte[] dados) : base(dados) { }
+        public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 3));
     }
 
     private class Progresso : IProgress<int>
@@ -143,6 +158,8 @@ public class StreamTests
         stream.Read(buffer, 0, 50);
 
         Assert.Equal(new[] { 25, 50, 75, 100 }, progresso.Valores);
-        Assert.Throws<DivideByZeroException>(() => new ProgressStream(new MemoryStream(), progresso).Read(buffer, 0, 1));
+        var vazio = new Progresso();
+        Assert.Equal(0, new ProgressStream(new MemoryStream(), vazio).Read(buffer, 0, 1));
+        Assert.Equal(new[] { 100 }, vazio.Valores);
     }
 }

@@ -33,9 +33,9 @@ namespace ControlExtensions
             if (t == null)
                 return null;
 
-            // FontFamily has no default metadata, so it is null unless set. Typeface is then built
-            // with a null family.
-            FontFamily fontFamily = GeometryDrawingExtensions.GetFontFamily(gd);
+            // FontFamily has no default metadata, so it is null unless set; the system message
+            // font stands in then.
+            FontFamily fontFamily = GeometryDrawingExtensions.GetFontFamily(gd) ?? SystemFonts.MessageFontFamily;
             FontStyle fontStyle = GeometryDrawingExtensions.GetFontStyle(gd);
             FontWeight fontWeight = GeometryDrawingExtensions.GetFontWeight(gd);
             FontStretch fontStretch = GeometryDrawingExtensions.GetFontStretch(gd);

@@ -14,15 +14,17 @@ namespace ControlExtensions
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // Needs at least one value. A null source throws on GetType.
+            // Needs at least one value.
             object source = values[0];
 
             object[] args = GetArgs(values, out int argsCount);
+            // A null source or argument has no runtime type to match, so it gives no value.
+            if (source == null || Array.IndexOf(args, null) >= 0)
+                return Binding.DoNothing;
             Type[] argsTypes = GetArgsTypes(args, argsCount);
 
-            // A null argument leaves a null entry in the types array, and GetProperty rejects it,
-            // so null indexer arguments do not work. The lookup matches exact types only; for
-            // example, an int argument will not find an indexer that takes long.
+            // The lookup matches exact types only; for example, an int argument will not find an
+            // indexer that takes long.
             PropertyInfo property = source.GetType().GetProperty("Item", argsTypes);
 
             if (property != null)

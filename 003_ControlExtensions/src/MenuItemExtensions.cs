@@ -50,13 +50,13 @@ namespace ControlExtensions
 
         /// <summary>
         /// Uses the type converters for the invariant names. For example, Control with S gives
-        /// "Ctrl+S". With no modifiers the result starts with "+".
+        /// "Ctrl+S". With no modifiers the result is the key alone.
         /// </summary>
         private static string GenerateKeyGestureString(KeyGesture keyGesture)
         {
             string modifier = ModifierKeysConverter.ConvertToString(keyGesture.Modifiers);
             string key = KeyConverter.ConvertToString(keyGesture.Key);
-            return modifier + "+" + key;
+            return string.IsNullOrEmpty(modifier) ? key : modifier + "+" + key;
         }
 
         public static void SetCorrectInputGestureText(MenuItem element, bool value)

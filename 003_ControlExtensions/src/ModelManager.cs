@@ -25,7 +25,9 @@ namespace ControlExtensions
             // the property reset to false and then true again.
             if (((bool)e.NewValue))
             {
-                foreach (var error in Validation.GetErrors(d))
+                // A copy is enumerated, because setting the value revalidates the binding and
+                // removes its error from the live collection.
+                foreach (var error in Validation.GetErrors(d).ToList())
                 {
                     // This assumes each error comes from a BindingExpression; any other error
                     // source makes bindingInError null and throws.

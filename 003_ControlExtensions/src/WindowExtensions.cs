@@ -177,7 +177,8 @@ namespace ControlExtensions
 			if (!h.HasValue)
 				return;
 
-			// Positions are measured from the work area's size only, without its offset.
+			// Positions are measured inside the work area, from its offset, with the window's
+			// actual size, so a window with no explicit Width is placed too.
 			Rect workArea = SystemParameters.WorkArea;
 
 			double left = 0;
@@ -195,20 +196,20 @@ namespace ControlExtensions
 				// Centering ignores the margin. With a work area 1920 wide and a window 400 wide,
 				// Left = 960 - 200 = 760.
 				case HorizontalAlignment.Center:
-					w.Left = (workArea.Width / 2) - (w.Width / 2);
+					w.Left = workArea.Left + (workArea.Width / 2) - (w.ActualWidth / 2);
 					break;
 				case HorizontalAlignment.Left:
-					w.Left = left;
+					w.Left = workArea.Left + left;
 					break;
 				// With width 1920, window 400 and right margin 20, Left = 1920 - 400 - 20 = 1500.
 				case HorizontalAlignment.Right:
-					w.Left = workArea.Width - w.Width - right;
+					w.Left = workArea.Right - w.ActualWidth - right;
 					break;
 				// Stretch changes Width as well as Left. With left 10, right 20 and width 1920,
-				// Left = 10 and Width = 1900.
+				// Left = 10 and Width = 1890.
 				case HorizontalAlignment.Stretch:
-					w.Left = left;
-					w.Width = workArea.Width - right;
+					w.Left = workArea.Left + left;
+					w.Width = workArea.Width - left - right;
 					break;
 			}
 		}
@@ -272,19 +273,19 @@ namespace ControlExtensions
 				// Mirrors the horizontal case. With a work area 1040 high and a window 300 high,
 				// Top = 520 - 150 = 370.
 				case VerticalAlignment.Center:
-					w.Top = (workArea.Height / 2) - (w.Height / 2);
+					w.Top = workArea.Top + (workArea.Height / 2) - (w.ActualHeight / 2);
 					break;
 				case VerticalAlignment.Top:
-					w.Top = top;
+					w.Top = workArea.Top + top;
 					break;
 				case VerticalAlignment.Bottom:
-					w.Top = workArea.Height - w.Height - bottom;
+					w.Top = workArea.Bottom - w.ActualHeight - bottom;
 					break;
 				// Stretch changes Height as well as Top. With top 10, bottom 20 and height 1040,
-				// Top = 10 and Height = 1020.
+				// Top = 10 and Height = 1010.
 				case VerticalAlignment.Stretch:
-					w.Top = top;
-					w.Height = workArea.Height - bottom;
+					w.Top = workArea.Top + top;
+					w.Height = workArea.Height - top - bottom;
 					break;
 			}
 		}

@@ -28,6 +28,9 @@ namespace TelerikExtensions
             base.OnAttached();
 
             _scale = GetScale();
+            // A value set before attaching is clamped and pushed to the indicator now.
+            CoerceValue(ControlledValueProperty);
+            AssociatedObject.Value = ControlledValue;
         }
 
         ScaleBase GetScale()

@@ -95,9 +95,18 @@ namespace Almeto.Collections
 
         protected override void SetItem(int index, TItem item)
         {
-            // The old id is removed first, so an item can be replaced by one with the same id.
+            // The old id is removed first, so an item can be replaced by one with the same id. An id
+            // that another item holds puts the old id back before it throws.
             RemoveFromMap(this[index]);
-            AddToMap(item);
+            try
+            {
+                AddToMap(item);
+            }
+            catch (ArgumentException)
+            {
+                AddToMap(this[index]);
+                throw;
+            }
             base.SetItem(index, item);
         }
 

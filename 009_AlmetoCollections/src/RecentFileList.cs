@@ -7,11 +7,12 @@ namespace Almeto.Collections
     {
         protected override void InsertItem(int index, string item)
         {
-            // A repeated path is moved to index 0 instead of being added twice, and the requested
-            // index is ignored. Matching is exact and case-sensitive.
+            // A repeated path is moved to the last index, the newest, instead of being added twice,
+            // so the cap drops it last; the requested index is ignored. Matching is exact and
+            // case-sensitive.
             if (this.Contains(item))
             {
-                MoveItem(IndexOf(item), 0);
+                MoveItem(IndexOf(item), Count - 1);
                 return;
             }
 

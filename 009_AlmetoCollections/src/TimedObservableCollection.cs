@@ -65,8 +65,10 @@ namespace Almeto.Collections
         {
             item.Timed = false;
 
-            // Replacing an item restarts its timer with the collection's TimeSpan.
-            Task.Delay(TimeSpan).ContinueWith(n => item.Timed = true);
+            // Replacing an item restarts its timer with the collection's TimeSpan; a sticky item
+            // gets none.
+            if (!item.Sticky)
+                Task.Delay(TimeSpan).ContinueWith(n => item.Timed = true);
         }
     }
 }

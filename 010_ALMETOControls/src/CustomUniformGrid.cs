@@ -40,8 +40,9 @@ namespace ALMETO.Controls
 
             // One column is added per visible child while the running sum is below the width. The
             // child that crosses the width is still added, so children of 200 each in 500 give
-            // three columns (600), which the next loop trims to two.
-            while (width < availableSize.Width && enumerable.MoveNext())
+            // three columns (600), which the next loop trims to two. The first visible child always
+            // makes a column, even in no width.
+            while ((width < availableSize.Width || _columnWidths.Count == 0) && enumerable.MoveNext())
                 if (AnalyzeChild((UIElement)enumerable.Current))
                 {
                     var desiredSize = ((UIElement)enumerable.Current).DesiredSize;
@@ -172,8 +173,8 @@ namespace ALMETO.Controls
         private bool IsWidthValid(Size availableSize)
         {
             // A single column always counts as valid, even when wider than the space, so the
-            // shrinking loops stop at one column.
-            return _columnWidths.Count == 1 || (_columnWidths.Sum() < availableSize.Width);
+            // shrinking loops stop at one column; so does none, when every child is collapsed.
+            return _columnWidths.Count <= 1 || (_columnWidths.Sum() < availableSize.Width);
         }
 
         /// <summary>

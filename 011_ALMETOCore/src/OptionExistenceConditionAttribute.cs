@@ -33,7 +33,7 @@ namespace ALMETO.Core
 
                 if (settings != null)
                 {
-                    object vendorFunction = settings[VendorFunctionEnabled];
+                    object vendorFunction = settings.Properties[VendorFunctionEnabled] != null ? settings[VendorFunctionEnabled] : null;
 
                     // With no settings object or no entry of that name the option stays available;
                     // the entry only hides it when its IsEnabled is false or missing.

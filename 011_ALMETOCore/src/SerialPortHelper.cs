@@ -46,8 +46,9 @@ namespace ALMETO.Core
                 catch (Exception e)
                 {
                     // A port that cannot be opened or written is skipped and the search goes on; a
-                    // port that failed after opening is not closed here.
+                    // port that failed after opening is closed here.
                     Console.WriteLine(e.ToString());
+                    port?.Close();
                 }
             }
 

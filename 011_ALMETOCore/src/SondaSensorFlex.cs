@@ -114,9 +114,9 @@ namespace ALMETO.Core
                     valorEmLambda = 64 / 10M;
                     break;
                 default:
-                    // The default passed for Lambda is 1, which lies outside this class's range of
-                    // -0.2 to 0.2.
-                    valorEmLambda = 1M;
+                    // In Lambda mode the value is an offset, so the default is no offset, inside
+                    // this class's range of -0.2 to 0.2.
+                    valorEmLambda = 0M;
                     break;
             }
             this.ValidateRange(() => Valor, Valor, Minimo, Maximo, valorEmLambda, ErrorLevel.Error);

@@ -14,11 +14,12 @@ namespace StreamExtensions
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            // Reads two source bytes per output byte; an odd count of bytes read would make the
-            // loop take a pair index past what was read.
+            // Reads two source bytes per output byte; a partial read that ends inside a pair
+            // reads on for its second digit.
             int num = count * 2;
             byte[] srcArray = new byte[num];
             int num2 = base.Read(srcArray, 0, num);
+            if (num2 % 2 == 1) num2 += base.Read(srcArray, num2, 1);
             int num3 = 0;
             while (num3 < num2)
             {

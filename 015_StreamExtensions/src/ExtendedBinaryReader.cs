@@ -22,9 +22,9 @@ namespace StreamExtensions
 
         public ExtendedBinaryReader(Stream input) : base(input)
         {
-            // The single-argument constructor uses ASCII for its own string helpers, while the
-            // base reader keeps its own default.
-            ReaderEncoding = Encoding.ASCII;
+            // The single-argument constructor uses UTF-8 for its own string helpers, as the base
+            // reader and the writer do.
+            ReaderEncoding = Encoding.UTF8;
             ToDefaultEndian();
         }
 
@@ -322,6 +322,8 @@ namespace StreamExtensions
         {
             var bytes = new byte[2];
             var numRead = await BaseStream.ReadAsync(bytes, 0, 2);
+            if (numRead == 1)
+                numRead += await BaseStream.ReadAsync(bytes, 1, 1);
             if (numRead == 0)
                 return 0;
 

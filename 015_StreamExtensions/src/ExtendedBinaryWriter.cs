@@ -26,7 +26,7 @@ namespace StreamExtensions
         public ExtendedBinaryWriter(Stream output) : base(output)
         {
             ToDefaultEndian();
-            WriterEncoding = Encoding.ASCII;
+            WriterEncoding = Encoding.UTF8;
         }
 
         public ExtendedBinaryWriter(Stream output, Encoding encoding) : base(output, encoding)

@@ -20,8 +20,8 @@ namespace StreamExtensions
         public override int Read(byte[] buffer, int offset, int count)
         {
             var num = base.Read(buffer, offset, count);
-            // Needs a seekable stream with nonzero length; a zero Length throws on division.
-            var progress = (Position * 100) / Length;
+            // Needs a seekable stream; an empty one counts as fully read.
+            var progress = Length == 0 ? 100 : (Position * 100) / Length;
             if (progress != _lastProgress && _progress != null)
             {
                 _lastProgress = (int) progress;

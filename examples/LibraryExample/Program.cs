@@ -50,7 +50,7 @@ internal static class Program
         var filtro = FileFilter.Create("Capturas", ".alo");
         Console.WriteLine($"FileFilter .alo: captura.alo {filtro.Valid("captura.alo")}, notas.txt {filtro.Valid("notas.txt")}");
 
-        // 009: recent files, capped, a repeated path moved to the front.
+        // 009: recent files, capped, a repeated path moved to the newest place.
         var recentes = new RecentFileList { MaxItemCount = 3 };
         foreach (var arquivo in new[] { "a.alo", "b.alo", "c.alo", "b.alo" })
             recentes.Add(arquivo);
