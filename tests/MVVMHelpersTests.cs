@@ -19,7 +19,7 @@ public class MVVMHelpersTests
     public void SequenceEndComesFromCountWithoutEndValue()
     {
         var valores = (ArrayList)new SequencyProvider(5, 4, 0.5, null).ProvideValue(null);
-        Assert.Equal(new object[] { 5d, 5.5d, 6d, 6.5d, 7d }, valores.Cast<object>());
+        Assert.Equal(new object[] { 5d, 5.5d, 6d, 6.5d }, valores.Cast<object>());
     }
 
     [Fact]
@@ -42,7 +42,8 @@ public class MVVMHelpersTests
     public void CastConvertsFromStringOrGivesNull()
     {
         Assert.Equal("12", new CastExtension("12", typeof(string)).ProvideValue(null));
-        Assert.Null(new CastExtension("12", typeof(Uri)).ProvideValue(null));
+        Assert.Equal(0.98, new CastExtension("0.98", typeof(double)).ProvideValue(null));
+        Assert.Null(new CastExtension("12", typeof(object)).ProvideValue(null));
         Assert.Null(new CastExtension(null, typeof(string)).ProvideValue(null));
     }
 

@@ -64,6 +64,11 @@ public class MvvmTests
         typed.Execute("ok");
         Assert.Equal("ok", recebido);
         Assert.True(new DelegateCommand<int>(p => { }).CanExecute(5));
+        var numero = -1;
+        var porNumero = new DelegateCommand<int>(p => numero = p, p => p == 0);
+        Assert.True(porNumero.CanExecute(null));
+        porNumero.Execute(null);
+        Assert.Equal(0, numero);
         Assert.Throws<InvalidCastException>(() => typed.CanExecute(5));
     }
 
@@ -76,5 +81,9 @@ public class MvvmTests
         command.Execute(null);
         Assert.True(durante);
         Assert.False(command.IsExecuting);
+
+        var falha = new DelegateCommand(() => throw new InvalidOperationException());
+        Assert.Throws<InvalidOperationException>(() => falha.Execute(null));
+        Assert.False(falha.IsExecuting);
     }
 }

@@ -110,15 +110,17 @@ namespace Almeto.Mvvm
 
         /// <summary>
         /// Errors from the awaited task are handed to OnFinish instead of being rethrown, which
-        /// keeps them out of the async void Execute. A null task counts as finished at once.
+        /// keeps them out of the async void Execute, and so are errors thrown by GetTask itself. A
+        /// null task counts as finished at once.
         /// </summary>
         public async Task ExecuteCommandTask(object parameter)
         {
             IsExecuting = true;
             Exception error = null;
-            var task = this.GetTask(parameter);
+            Task task = null;
             try
             {
+                task = this.GetTask(parameter);
                 if (task != null)
                 {
                     await task;

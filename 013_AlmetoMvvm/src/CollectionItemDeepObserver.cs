@@ -62,14 +62,15 @@ namespace Almeto.Mvvm
 
         protected override void OnReplace(IList oldItems, IList newItems, int startIndex)
         {
-            foreach (TItem item in newItems)
-            {
-                _observers.Add(item, ObserverFactory(item));
-            }
+            // The old items leave first, so an item replaced by itself is observed again.
             foreach (TItem item in oldItems)
             {
                 _observers[item].ClearHandlers();
                 _observers.Remove(item);
+            }
+            foreach (TItem item in newItems)
+            {
+                _observers.Add(item, ObserverFactory(item));
             }
         }
 

@@ -199,10 +199,9 @@ namespace Almeto.Mvvm
 
         private void OnSecondReset()
         {
-            // Gated on FirstToSecond, so a reset of Second rebuilds Second from First whenever
-            // that bit is set.
-            if (Mode.HasFlag(SyncMode.FirstToSecond))
-                HandleIfNotInternal(Sync);
+            // Mirrors the first list's reset: a reset of Second rebuilds First from it.
+            if (Mode.HasFlag(SyncMode.SecondToFirst))
+                HandleIfNotInternal(() => Sync(Second, First, SecondToFirstConverter));
         }
 
         /// <summary>
@@ -298,8 +297,9 @@ namespace Almeto.Mvvm
                 var oldItem = oldItems[i];
                 var newItem = newItems[i];
 
-                // The old item is removed without conversion, unlike in HandleRemove.
-                destination.Remove(oldItem);
+                // The old item is converted as in HandleRemove, so Remove finds it only if
+                // conversion returns an equal object.
+                destination.Remove(converter?.Invoke(oldItem) ?? oldItem);
 
                 var itemToAdd = converter?.Invoke(newItem) ?? newItem;
                 destination.Add(itemToAdd);
@@ -315,7 +315,8 @@ namespace Almeto.Mvvm
                 var oldItem = oldItems[i];
                 var newItem = newItems[i];
 
-                destination.Remove(oldItem);
+                // Both lists hold the same order, so the old item's copy stands at index.
+                destination.RemoveAt(index);
 
                 var itemToAdd = converter?.Invoke(newItem) ?? newItem;
                 destination.Insert(index++, itemToAdd);

@@ -111,11 +111,10 @@ namespace Almeto.Mvvm
                 return GetPropertyPath((MemberExpression) expression);
             }
 
-            // The result of the left-side call is discarded, so a binary body still reaches the
-            // throw below.
+            // A binary body gives the path of its left side.
             if (expression is BinaryExpression)
             {
-                GetPropertyPath(((BinaryExpression) expression).Left);
+                return GetPropertyPath(((BinaryExpression) expression).Left);
             }
 
             throw new NotSupportedException("Expressão inválida para um observer!");

@@ -19,14 +19,14 @@ namespace Almeto.Mvvm
 
         public override bool CanExecute(object parameter)
 		{
-			// The cast throws when the parameter is not a T. A null parameter also throws when T
-			// is a non-nullable value type.
-			return _canExecuteFunc((T)parameter);
+			// The cast throws when the parameter is not a T. A null parameter gives default(T),
+			// also when T is a non-nullable value type.
+			return _canExecuteFunc(parameter == null ? default(T) : (T)parameter);
 		}
 
         protected override void ExecuteDelegate(object parameter)
         {
-            _executeAction((T)parameter);
+            _executeAction(parameter == null ? default(T) : (T)parameter);
         }
 	}
 }

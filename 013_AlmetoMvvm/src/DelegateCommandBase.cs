@@ -8,10 +8,16 @@ namespace Almeto.Mvvm
 
         public sealed override void Execute(object parameter)
         {
-            // When the delegate throws, IsExecuting stays true because there is no finally.
+            // IsExecuting goes back to false also when the delegate throws.
             IsExecuting = true;
-            ExecuteDelegate(parameter);
-            IsExecuting = false;
+            try
+            {
+                ExecuteDelegate(parameter);
+            }
+            finally
+            {
+                IsExecuting = false;
+            }
         }
 
         protected abstract void ExecuteDelegate(object parameter);

@@ -30,9 +30,13 @@ namespace Almeto.Mvvm
                 return null;
             }
 
-            // A value that names no single member, such as combined flags, gives a null name, and
-            // GetField(null) throws.
+            // A value that names no single member, such as combined flags, gives a null name and
+            // no icon.
             var enumText = Enum.GetName(type, value);
+            if (enumText == null)
+            {
+                return null;
+            }
             var fieldInfo = type.GetField(enumText);
 
             var attr = fieldInfo.GetCustomAttribute<EnumIconAttribute>();

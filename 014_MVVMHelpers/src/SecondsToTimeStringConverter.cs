@@ -30,12 +30,12 @@ namespace MVVMHelpers
                 string useFormat = parameter == null ? DefaultTimeSpanFormat : parameter as string;
 
                 // FromSeconds throws for NaN or out-of-range seconds, which falls through to the
-                // fallback return below.
+                // return of no value below.
                 TimeSpan time = TimeSpan.FromSeconds(valueDouble);
                 return time.ToString(useFormat);
             }
             catch (Exception) { }
-            return TimeSpan.FromMinutes(1.0);
+            return DependencyProperty.UnsetValue;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -55,9 +55,8 @@ namespace MVVMHelpers.Behaviors
             }
             else
             {
-                // Without a factory, Copy is enabled only when the clipboard already holds data in
-                // DefaultDataFormat, regardless of CopyData.
-                e.CanExecute = Clipboard.ContainsData(format);
+                // Without a factory, Copy is enabled whenever there is CopyData to copy.
+                e.CanExecute = data != null;
             }
         }
 

@@ -70,7 +70,7 @@ namespace MVVMHelpers.Behaviors
             if (this.AssociatedObject.ItemContainerGenerator.Status == GeneratorStatus.ContainersGenerated)
             {
                 // Containers already exist, so the first row header can be found now.
-                this._rowHeader = FindChild<DataGridRowHeader>(this.AssociatedObject);
+                AddRowHeaderHandlers();
             }
             else
             {
@@ -106,13 +106,18 @@ namespace MVVMHelpers.Behaviors
         }
 
         /// <summary>
-        /// Only looks up the header; the width is corrected on the next grid layout pass, which
-        /// calls CorrectButtonWidth.
+        /// Looks up the header and follows its layout and unloading; the width is corrected on the
+        /// next layout pass, which calls CorrectButtonWidth.
         /// </summary>
         private void AddRowHeaderHandlers()
         {
             // find row header and update size to matche the select all button
             this._rowHeader = FindChild<DataGridRowHeader>(this.AssociatedObject);
+            if (this._rowHeader != null)
+            {
+                this._rowHeader.LayoutUpdated += this.OnRowHeaderLayoutUpdated;
+                this._rowHeader.Unloaded += this.OnRowHeaderUnloaded;
+            }
         }
         // cleanup
         protected override void OnDetaching()
@@ -124,6 +129,9 @@ namespace MVVMHelpers.Behaviors
                 this._rowHeader.Unloaded -= OnRowHeaderUnloaded;
             }
             this.AssociatedObject.Columns.CollectionChanged -= this.OnColumnsCollectionChanged;
+            this.AssociatedObject.LayoutUpdated -= this.OnRowHeaderLayoutUpdated;
+            this.AssociatedObject.ItemContainerGenerator.StatusChanged -= this.OnItemContainerGeneratorStatusChanged;
+            this.AssociatedObject.Loaded -= this.OnLoaded;
             this._rowHeader = null;
             this._selectAllButton = null;
         }

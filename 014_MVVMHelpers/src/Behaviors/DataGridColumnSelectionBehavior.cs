@@ -99,6 +99,10 @@ namespace MVVMHelpers.Behaviors
         private void OnMouseMove(object sender, RoutedEventArgs e)
         {
             var args = (MouseEventArgs)e;
+            // A button released outside the grid sends no MouseUp here, so a move with no button
+            // held ends the drag too.
+            if (args.LeftButton == MouseButtonState.Released && args.RightButton == MouseButtonState.Released && args.MiddleButton == MouseButtonState.Released)
+                this._dragStart = null;
             if (this._dragStart != null)
             {
                 this.HandleColumnSelection(args);

@@ -45,22 +45,19 @@ namespace MVVMHelpers.XamlMarkupExtensions
         public Type CastType { get; set; }
 
         /// <summary>
-        /// Shared converter for string, used to turn the XAML text into CastType.
-        /// </summary>
-        private static readonly TypeConverter StringTypeConverter = TypeDescriptor.GetConverter(typeof(string));
-
-        /// <summary>
         /// Provide value method overridden
         /// </summary>
         /// <param name="serviceProvider"></param>
         /// <returns></returns>
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
-            // Null is returned when Value is missing or the string converter cannot produce
-            // CastType, so loading does not fail on an unsupported type.
-            if (Value != null && StringTypeConverter.CanConvertTo(CastType))
+            // CastType's own converter turns the XAML text into it. Null is returned when Value is
+            // missing or that converter cannot read text, so loading does not fail on an
+            // unsupported type.
+            var converter = TypeDescriptor.GetConverter(CastType);
+            if (Value != null && converter.CanConvertFrom(typeof(string)))
             {
-                return StringTypeConverter.ConvertTo(Value, CastType);
+                return converter.ConvertFromInvariantString(Value);
             }
             else
             {

@@ -33,6 +33,20 @@ namespace MVVMHelpers.XamlMarkupExtensions
 
 
         /// <summary>
+        /// Positional start and end, as in {local:SequencyProvider 5, 15}.
+        /// </summary>
+        public SequencyProvider(object initialValue, object endValue) : this(initialValue, endValue, null, null)
+        {
+        }
+
+        /// <summary>
+        /// Positional start, end and step, as in {local:SequencyProvider 5, 15, 0.5}.
+        /// </summary>
+        public SequencyProvider(object initialValue, object endValue, object step) : this(initialValue, endValue, step, null)
+        {
+        }
+
+        /// <summary>
         /// User parameters constructor
         /// </summary>
         /// <param name="initialValue">Start value. Required</param>
@@ -114,8 +128,8 @@ namespace MVVMHelpers.XamlMarkupExtensions
                 var step = Step != null ? Convert.ToDouble(Step) : 1;
                 var sequencyNumberType = SequencyNumberType != null ? SequencyNumberType : typeof(Double);
                 // Without EndValue the end is derived from Count: start 5, step 0.5 and Count 4
-                // give an end of 7.
-                var endValue = EndValue != null ? Convert.ToDouble(EndValue) : initialValue + step * Count;
+                // give an end of 6.5, the fourth element.
+                var endValue = EndValue != null ? Convert.ToDouble(EndValue) : initialValue + step * (Count - 1);
 
                 var i = initialValue;
                 // The end value is inclusive: 5 to 15 with step 5 yields 5, 10, 15.

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Data;
 using System.Windows.Markup;
 
 namespace MVVMHelpers.XamlMarkupExtensions
@@ -59,11 +60,22 @@ namespace MVVMHelpers.XamlMarkupExtensions
 
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
+            // A bound Value reaches here as the binding itself, which then formats its source
+            // value, so the text follows the source; ValueType does not apply to it.
+            if (Value is MarkupExtension)
+                return ProvideBindingValue(serviceProvider);
             // When ValueType is set, Value is converted first so numeric formats apply: 7 as Int32
             // with format {0:00} gives "07".
             var value = ValueType != null ? Convert.ChangeType(Value, ValueType) : Value;
             // Format is required; string.Format throws on a null format.
             return string.Format(Format, value);
+        }
+
+        private object ProvideBindingValue(IServiceProvider serviceProvider)
+        {
+            var binding = (BindingBase)Value;
+            binding.StringFormat = Format;
+            return binding.ProvideValue(serviceProvider);
         }
     }
 
