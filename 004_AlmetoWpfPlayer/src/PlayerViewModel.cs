@@ -316,8 +316,9 @@ namespace Almeto.Wpf.Player
 		private void DecreasePlayerRatio(double? amount)
 		{
 			// The ratio stays above zero, so playback never freezes or runs backward.
-			if (this.PlayerRatio > (amount ?? this.DefaultDecreasePlayerRatioAmount))
-				this.PlayerRatio -= amount ?? this.DefaultDecreasePlayerRatioAmount;
+			var decrease = amount ?? this.DefaultDecreasePlayerRatioAmount;
+			if (this.PlayerRatio > decrease)
+				this.PlayerRatio -= decrease;
 		}
 
 		#endregion
