@@ -16,31 +16,31 @@ namespace StreamExtensions
         {
             // Reads two source bytes per output byte; a partial read that ends inside a pair
             // reads on for its second digit.
-            int num = count * 2;
-            byte[] srcArray = new byte[num];
-            int num2 = base.Read(srcArray, 0, num);
-            if (num2 % 2 == 1) num2 += base.Read(srcArray, num2, 1);
-            int num3 = 0;
-            while (num3 < num2)
+            int digitCount = count * 2;
+            byte[] digits = new byte[digitCount];
+            int digitsRead = base.Read(digits, 0, digitCount);
+            if (digitsRead % 2 == 1) digitsRead += base.Read(digits, digitsRead, 1);
+            int i = 0;
+            while (i < digitsRead)
             {
-                buffer[offset++] = ConvertByteBack(srcArray[num3++], srcArray[num3++]);
+                buffer[offset++] = ConvertByteBack(digits[i++], digits[i++]);
             }
             // Reports decoded bytes, half of what the wrapped stream returned.
-            return num2 / 2;
+            return digitsRead / 2;
         }
 
         public override void Write(byte[] buffer, int offset, int count)
         {
-            int num = count * 2;
-            byte[] array = new byte[num];
+            int digitCount = count * 2;
+            byte[] digits = new byte[digitCount];
             int i = 0;
-            while (i < num)
+            while (i < digitCount)
             {
                 byte b = buffer[offset++];
-                array[i++] = ConvertByteAlto(b);
-                array[i++] = ConvertByteBaixo(b);
+                digits[i++] = ConvertByteAlto(b);
+                digits[i++] = ConvertByteBaixo(b);
             }
-            base.Write(array, 0, num);
+            base.Write(digits, 0, digitCount);
         }
 
         /// <summary>
@@ -54,20 +54,20 @@ namespace StreamExtensions
         private byte ConvertByteBaixo(int b)
         {
             // Only the low four bits are used, so any int input maps to one of '0'-'9' or 'A'-'F'.
-            int num = b & 15;
-            if (num <= 9)
+            int nibble = b & 15;
+            if (nibble <= 9)
             {
-                return (byte)(num + 48);
+                return (byte)(nibble + 48);
             }
-            return (byte)(num + 55);
+            return (byte)(nibble + 55);
         }
 
         /// <summary>
-        /// The first argument is the high digit, despite its name, matching the order Write emits.
+        /// The high digit comes first, matching the order Write emits.
         /// </summary>
-        private byte ConvertByteBack(byte baixo, byte alto)
+        private byte ConvertByteBack(byte alto, byte baixo)
         {
-            return (byte)(ConvertByteBack(baixo) << 4 | ConvertByteBack(alto));
+            return (byte)(ConvertByteBack(alto) << 4 | ConvertByteBack(baixo));
         }
 
         private int ConvertByteBack(byte b)

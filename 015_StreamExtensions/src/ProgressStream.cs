@@ -19,7 +19,7 @@ namespace StreamExtensions
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            var num = base.Read(buffer, offset, count);
+            var bytesRead = base.Read(buffer, offset, count);
             // Needs a seekable stream; an empty one counts as fully read.
             var progress = Length == 0 ? 100 : (Position * 100) / Length;
             if (progress != _lastProgress && _progress != null)
@@ -28,7 +28,7 @@ namespace StreamExtensions
                 _progress.Report(_lastProgress);
             }
 
-            return num;
+            return bytesRead;
         }
     }
 }
