@@ -1,5 +1,4 @@
 using System.Collections;
-using Almeto.Mvvm;
 using System.Collections.Specialized;
 using System;
 
@@ -142,28 +141,28 @@ namespace Almeto.Mvvm
             }
         }
 
-        private void OnFirstAdd(IList arg1, int arg2)
+        private void OnFirstAdd(IList addedItems, int startIndex)
         {
             if (Mode.HasFlag(SyncMode.FirstToSecond))
-                HandleIfNotInternal(() => HandleAdd(arg1, this.Second, arg2, KeepOrdering, FirstToSecondConverter));
+                HandleIfNotInternal(() => HandleAdd(addedItems, this.Second, startIndex, KeepOrdering, FirstToSecondConverter));
         }
 
-        private void OnFirstMove(IList arg1, int arg2, int arg3)
+        private void OnFirstMove(IList movedItems, int oldStartIndex, int newStartIndex)
         {
             if (Mode.HasFlag(SyncMode.FirstToSecond))
-                HandleIfNotInternal(() => HandleMove(arg1, this.Second, arg2, arg3, KeepOrdering));
+                HandleIfNotInternal(() => HandleMove(movedItems, this.Second, oldStartIndex, newStartIndex, KeepOrdering));
         }
 
-        private void OnFirstRemove(IList arg1, int arg2)
+        private void OnFirstRemove(IList removedItems, int startIndex)
         {
             if (Mode.HasFlag(SyncMode.FirstToSecond))
-                HandleIfNotInternal(() => HandleRemove(arg1, this.Second, FirstToSecondConverter));
+                HandleIfNotInternal(() => HandleRemove(removedItems, this.Second, FirstToSecondConverter));
         }
 
-        private void OnFirstReplace(IList arg1, IList arg2, int arg3)
+        private void OnFirstReplace(IList oldItems, IList newItems, int startIndex)
         {
             if (Mode.HasFlag(SyncMode.FirstToSecond))
-                HandleIfNotInternal(() => HandleReplace(arg1, arg2, this.Second, arg3, KeepOrdering, FirstToSecondConverter));
+                HandleIfNotInternal(() => HandleReplace(oldItems, newItems, this.Second, startIndex, KeepOrdering, FirstToSecondConverter));
         }
 
         private void OnFirstReset()
@@ -173,28 +172,28 @@ namespace Almeto.Mvvm
         }
 
 
-        private void OnSecondAdd(IList arg1, int arg2)
+        private void OnSecondAdd(IList addedItems, int startIndex)
         {
             if (Mode.HasFlag(SyncMode.SecondToFirst))
-                HandleIfNotInternal(() => HandleAdd(arg1, this.First, arg2, KeepOrdering, SecondToFirstConverter));
+                HandleIfNotInternal(() => HandleAdd(addedItems, this.First, startIndex, KeepOrdering, SecondToFirstConverter));
         }
 
-        private void OnSecondMove(IList arg1, int arg2, int arg3)
+        private void OnSecondMove(IList movedItems, int oldStartIndex, int newStartIndex)
         {
             if (Mode.HasFlag(SyncMode.SecondToFirst))
-                HandleIfNotInternal(() => HandleMove(arg1, this.First, arg2, arg3, KeepOrdering));
+                HandleIfNotInternal(() => HandleMove(movedItems, this.First, oldStartIndex, newStartIndex, KeepOrdering));
         }
 
-        private void OnSecondRemove(IList arg1, int arg2)
+        private void OnSecondRemove(IList removedItems, int startIndex)
         {
             if (Mode.HasFlag(SyncMode.SecondToFirst))
-                HandleIfNotInternal(() => HandleRemove(arg1, this.First, SecondToFirstConverter));
+                HandleIfNotInternal(() => HandleRemove(removedItems, this.First, SecondToFirstConverter));
         }
 
-        private void OnSecondReplace(IList arg1, IList arg2, int arg3)
+        private void OnSecondReplace(IList oldItems, IList newItems, int startIndex)
         {
             if (Mode.HasFlag(SyncMode.SecondToFirst))
-                HandleIfNotInternal(() => HandleReplace(arg1, arg2, this.First, arg3, KeepOrdering, SecondToFirstConverter));
+                HandleIfNotInternal(() => HandleReplace(oldItems, newItems, this.First, startIndex, KeepOrdering, SecondToFirstConverter));
         }
 
         private void OnSecondReset()
@@ -273,8 +272,8 @@ namespace Almeto.Mvvm
             {
                 // The converter runs again, so Remove finds the item only if conversion returns an
                 // equal object.
-                var itemToAdd = converter?.Invoke(item) ?? item;
-                destination.Remove(itemToAdd);
+                var itemToRemove = converter?.Invoke(item) ?? item;
+                destination.Remove(itemToRemove);
             }
         }
 
@@ -312,7 +311,6 @@ namespace Almeto.Mvvm
 
             for (var i = 0; i < count; i++)
             {
-                var oldItem = oldItems[i];
                 var newItem = newItems[i];
 
                 // Both lists hold the same order, so the old item's copy stands at index.

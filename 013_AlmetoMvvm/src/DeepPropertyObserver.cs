@@ -130,32 +130,32 @@ namespace Almeto.Mvvm
                 return null;
             }
 
-            string val = memberExpression.Member.Name;
+            string path = memberExpression.Member.Name;
 
-            var memberExpressionExpression = memberExpression.Expression as MemberExpression;
+            var parentMember = memberExpression.Expression as MemberExpression;
 
-            if (memberExpressionExpression == null)
+            if (parentMember == null)
             {
-                var expressionExpression = memberExpression.Expression as UnaryExpression;
-                if (expressionExpression != null)
+                var unaryParent = memberExpression.Expression as UnaryExpression;
+                if (unaryParent != null)
                 {
-                    memberExpressionExpression = expressionExpression.Operand as MemberExpression;
+                    parentMember = unaryParent.Operand as MemberExpression;
                 }
 
-                var exressionExpression = memberExpression.Expression as BinaryExpression;
-                if (exressionExpression != null)
+                var binaryParent = memberExpression.Expression as BinaryExpression;
+                if (binaryParent != null)
                 {
-                    memberExpressionExpression = exressionExpression.Left as MemberExpression;
+                    parentMember = binaryParent.Left as MemberExpression;
                 }
 
             }
 
-            if (memberExpressionExpression != null)
+            if (parentMember != null)
             {
-                val = string.Concat(GetPropertyPath(memberExpressionExpression), ".", val);
+                path = string.Concat(GetPropertyPath(parentMember), ".", path);
             }
 
-            return val;
+            return path;
         }
     }
 }

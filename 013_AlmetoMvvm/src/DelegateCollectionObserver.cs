@@ -1,4 +1,3 @@
-using Almeto.Mvvm;
 using System.Collections;
 using System.Collections.Specialized;
 using System;

@@ -20,7 +20,7 @@ namespace Almeto.Mvvm
                 return Binding.DoNothing;
             }
             var path = value.ToString();
-            var uriKind = (UriKind)(parameter as UriKind? ?? UriKind.Relative);
+            var uriKind = parameter as UriKind? ?? UriKind.Relative;
             var image = new BitmapImage(new System.Uri(path, uriKind));
             return new Image() { Source = image };
         }

@@ -16,8 +16,8 @@ namespace Almeto.Mvvm
         internal PropertyBridge(INotifyPropertyChanged source, Expression target, Expression expression)
         {
             // The assignment is compiled once; each change just reruns it with no arguments.
-            var exps = Expression.Assign(target, expression);
-            _compiled = Expression.Lambda(exps).Compile();
+            var assignment = Expression.Assign(target, expression);
+            _compiled = Expression.Lambda(assignment).Compile();
 
             _propertyObserver = new DeepPropertyObserver(source);
             foreach (var member in GetMemberExpressions(expression))
@@ -34,13 +34,13 @@ namespace Almeto.Mvvm
         /// </summary>
         internal PropertyBridge(INotifyPropertyChanged source, Expression target, Expression expression, string propertyPath, params string[] extraPropertyPaths)
         {
-            var exps = Expression.Assign(target, expression);
-            _compiled = Expression.Lambda(exps).Compile();
+            var assignment = Expression.Assign(target, expression);
+            _compiled = Expression.Lambda(assignment).Compile();
 
             _propertyObserver = new DeepPropertyObserver(source);
             _propertyObserver.AddListener(propertyPath, (o, s, p) => this.OnExpressionPropertyChanged(), true);
-            foreach (var extraProperyPath in extraPropertyPaths)
-                _propertyObserver.AddListener(extraProperyPath, (o, s, p) => this.OnExpressionPropertyChanged(), true);
+            foreach (var extraPropertyPath in extraPropertyPaths)
+                _propertyObserver.AddListener(extraPropertyPath, (o, s, p) => this.OnExpressionPropertyChanged(), true);
         }
 
         private void OnExpressionPropertyChanged()
