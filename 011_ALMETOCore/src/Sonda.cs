@@ -99,22 +99,22 @@ namespace ALMETO.Core
             {
                 case Unit.AfrGasolina:
                     {
-                        Valor = 68 / 10M;
+                        Valor = MinimoValorAfrGasolina;
                         break;
                     }
                 case Unit.AfrEtanol:
                     {
-                        Valor = 42 / 10M;
+                        Valor = MinimoValorAfrEtanol;
                         break;
                     }
                 case Unit.AfrMetanol:
                     {
-                        Valor = 3M;
+                        Valor = MinimoValorAfrMetanol;
                         break;
                     }
                 default:
                     {
-                        Valor = 47 / 100M;
+                        Valor = MinimoValorLambda;
                         break;
                     }
             }
@@ -224,10 +224,6 @@ namespace ALMETO.Core
             get { return MediumStep; }
         }
 
-        /// <summary>
-        /// These limits must match the MinimoValor and MaximoValor constants above, which are
-        /// repeated here as literals.
-        /// </summary>
         public virtual decimal Maximo
         {
             get
@@ -235,13 +231,13 @@ namespace ALMETO.Core
                 switch (ValueUnit)
                 {
                     case Unit.AfrGasolina:
-                        return 183 / 10M;
+                        return MaximoValorAfrGasolina;
                     case Unit.AfrEtanol:
-                        return 112 / 10M;
+                        return MaximoValorAfrEtanol;
                     case Unit.AfrMetanol:
-                        return 8M;
+                        return MaximoValorAfrMetanol;
                     default:
-                        return 125 / 100M;
+                        return MaximoValorLambda;
                 }
             }
         }
@@ -253,40 +249,39 @@ namespace ALMETO.Core
                 switch (ValueUnit)
                 {
                     case Unit.AfrGasolina:
-                        return 68 / 10M;
+                        return MinimoValorAfrGasolina;
                     case Unit.AfrEtanol:
-                        return 42 / 10M;
+                        return MinimoValorAfrEtanol;
                     case Unit.AfrMetanol:
-                        return 3M;
+                        return MinimoValorAfrMetanol;
                     default:
-                        return 47 / 100M;
+                        return MinimoValorLambda;
                 }
             }
         }
 
         public virtual void ValidateValor()
         {
-            // Despite its name, this holds the default for the current unit, 14.7 for AfrGasolina
-            // for example, and not a value converted to lambda.
-            decimal valorEmLambda;
+            // The default for the current unit, 14.7 for AfrGasolina for example.
+            decimal valorPadrao;
             switch (ValueUnit)
             {
                 case Unit.AfrGasolina:
-                    valorEmLambda = 147 / 10M;
+                    valorPadrao = DefaultValorAfrGasolina;
                     break;
                 case Unit.AfrEtanol:
-                    valorEmLambda = 9M;
+                    valorPadrao = DefaultValorAfrEtanol;
                     break;
                 case Unit.AfrMetanol:
-                    valorEmLambda = 64 / 10M;
+                    valorPadrao = DefaultValorAfrMetanol;
                     break;
                 default:
-                    valorEmLambda = 1M;
+                    valorPadrao = DefaultValorLambda;
                     break;
             }
             // Minimo and Maximo are virtual, so a subclass that overrides them is validated
             // against its own range here as well.
-            this.ValidateRange(() => Valor, Valor, Minimo, Maximo, valorEmLambda, ErrorLevel.Error);
+            this.ValidateRange(() => Valor, Valor, Minimo, Maximo, valorPadrao, ErrorLevel.Error);
         }
     }
 }

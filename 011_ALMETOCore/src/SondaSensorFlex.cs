@@ -27,17 +27,17 @@ namespace ALMETO.Core
             {
                 case Unit.AfrGasolina:
                     {
-                        Valor = 68 / 10M;
+                        Valor = MinimoValorAfrGasolina;
                         break;
                     }
                 case Unit.AfrEtanol:
                     {
-                        Valor = 42 / 10M;
+                        Valor = MinimoValorAfrEtanol;
                         break;
                     }
                 case Unit.AfrMetanol:
                     {
-                        Valor = 3M;
+                        Valor = MinimoValorAfrMetanol;
                         break;
                     }
                 default:
@@ -66,15 +66,15 @@ namespace ALMETO.Core
                 switch (ValueUnit)
                 {
                     case Unit.AfrGasolina:
-                        return 183 / 10M;
+                        return MaximoValorAfrGasolina;
                     case Unit.AfrEtanol:
-                        return 112 / 10M;
+                        return MaximoValorAfrEtanol;
                     case Unit.AfrMetanol:
-                        return 8M;
+                        return MaximoValorAfrMetanol;
                     default:
                         // Only the Lambda limits differ from the base. The AFR limits repeat the
                         // base values.
-                        return 200 / 1000M;
+                        return MaxValorLambdaSensorFlex;
                 }
             }
         }
@@ -87,13 +87,13 @@ namespace ALMETO.Core
                 switch (ValueUnit)
                 {
                     case Unit.AfrGasolina:
-                        return 68 / 10M;
+                        return MinimoValorAfrGasolina;
                     case Unit.AfrEtanol:
-                        return 42 / 10M;
+                        return MinimoValorAfrEtanol;
                     case Unit.AfrMetanol:
-                        return 3M;
+                        return MinimoValorAfrMetanol;
                     default:
-                        return -200 / 1000M;
+                        return MinValorLambdaSensorFlex;
                 }
             }
         }
@@ -101,25 +101,25 @@ namespace ALMETO.Core
         /// <inheritdoc />
         public override void ValidateValor()
         {
-            decimal valorEmLambda;
+            decimal valorPadrao;
             switch (ValueUnit)
             {
                 case Unit.AfrGasolina:
-                    valorEmLambda = 147 / 10M;
+                    valorPadrao = DefaultValorAfrGasolina;
                     break;
                 case Unit.AfrEtanol:
-                    valorEmLambda = 9M;
+                    valorPadrao = DefaultValorAfrEtanol;
                     break;
                 case Unit.AfrMetanol:
-                    valorEmLambda = 64 / 10M;
+                    valorPadrao = DefaultValorAfrMetanol;
                     break;
                 default:
                     // In Lambda mode the value is an offset, so the default is no offset, inside
                     // this class's range of -0.2 to 0.2.
-                    valorEmLambda = 0M;
+                    valorPadrao = 0M;
                     break;
             }
-            this.ValidateRange(() => Valor, Valor, Minimo, Maximo, valorEmLambda, ErrorLevel.Error);
+            this.ValidateRange(() => Valor, Valor, Minimo, Maximo, valorPadrao, ErrorLevel.Error);
         }
     }
 }

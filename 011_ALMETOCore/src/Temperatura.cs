@@ -127,9 +127,9 @@ namespace ALMETO.Core
 				switch (ValueUnit)
 				{
 					case Unit.Celsius:
-						return 180M;
+						return MaximoGrausCelsius;
 					default:
-						return 356M;
+						return MaximoGrausFarenheit;
 				}
 			}
 		}
@@ -141,16 +141,16 @@ namespace ALMETO.Core
 				switch (ValueUnit)
 				{
 					case Unit.Celsius:
-						return -20M;
+						return MinimoGrausCelsius;
 					default:
-						return -4M;
+						return MinimoGrausFarenheit;
 				}
 			}
 		}
 
 		private void ValidateGraus()
 		{
-			this.ValidateRange(() => Graus, Graus, Minimo, Maximo, Decimal.Zero, ErrorLevel.Error);
+			this.ValidateRange(() => Graus, Graus, Minimo, Maximo, DefaultGraus, ErrorLevel.Error);
 		}
 
 	    /// <inheritdoc />

@@ -11,10 +11,10 @@ namespace ALMETO.Core
     public class TempoInjecao : ModelBase
 	{
 		/// <summary>
-		/// Tempo starts at 1 ms, matching DefaultTempo, so a new instance reports a non-zero
-		/// percentage and window.
+		/// Tempo starts at DefaultTempo, 1 ms, so a new instance reports a non-zero percentage and
+		/// window.
 		/// </summary>
-		private decimal _tempo = 1;
+		private decimal _tempo = DefaultTempo;
         private decimal _deadTime;
 		private decimal _porcentagemCorrecaoMax;
 	    private int _pulsos = 1;

@@ -91,13 +91,13 @@ namespace ALMETO.Core
 	    /// <inheritdoc />
 	    public decimal Maximo
 	    {
-            get { return 100; }
+            get { return MaximoPorcentagem; }
 	    }
 
 	    /// <inheritdoc />
 	    public decimal Minimo
 	    {
-            get { return 0; }
+            get { return MinimoPorcentagem; }
 	    }
 
 		/// <inheritdoc />
