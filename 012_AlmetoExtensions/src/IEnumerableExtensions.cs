@@ -47,33 +47,33 @@ namespace Almeto.Extensions
 
         public static decimal Mean<T>(this IEnumerable<T> source, Func<T, decimal> predicate)
         {
-            decimal decimales = default(decimal);
+            decimal soma = default(decimal);
             Int32 numero = 0;
 
             foreach (var item in source)
             {
-                decimales += predicate(item);
+                soma += predicate(item);
                 numero += 1;
             }
 
             // An empty source makes numero zero, and decimal division then throws
             // DivideByZeroException.
-            return decimales / numero;
+            return soma / numero;
         }
 
         public static Double Mean<T>(this IEnumerable<T> source, Func<T, Double> predicate)
         {
-            Double decimales = 0.0;
+            Double soma = 0.0;
             Int32 numero = 0;
 
             foreach (var item in source)
             {
-                decimales += predicate(item);
+                soma += predicate(item);
                 numero += 1;
             }
 
             // An empty source returns NaN, because 0.0 / 0 does not throw for Double.
-            return decimales / numero;
+            return soma / numero;
         }
 
         public static Int32 IndexOfElement<T>(this IEnumerable<T> source, T element)
