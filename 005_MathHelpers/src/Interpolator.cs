@@ -99,15 +99,15 @@ namespace MathHelpers {
         }
 
         /// <summary>
-        /// The rectangle area is computed in int before the cast, and the products inside each term
-        /// are int as well.
+        /// The rectangle area is computed in int, and the products inside each term are int as
+        /// well.
         /// </summary>
         public static decimal BiLinear(int x0, int y0, int xn, int yn, decimal f00, decimal f0n, decimal fn0, decimal fnn, int x, int y) {
             if (xn == x0 || yn == y0) return f00;
             return (f00 * ((xn - x) * (yn - y)) +
                                               fn0 * ((x - x0) * (yn - y)) +
                                               f0n * ((xn - x) * (y - y0)) +
-                                              fnn * ((x - x0) * (y - y0))) / (decimal)((xn - x0) * (yn - y0));
+                                              fnn * ((x - x0) * (y - y0))) / ((xn - x0) * (yn - y0));
         }
 
         public static decimal BiLinear(int x0, int y0, int xn, int yn, decimal f00, decimal f0n, decimal fn0, decimal fnn, int x, int y, int precisao) {
@@ -400,7 +400,7 @@ namespace MathHelpers {
             return (f00 * (xn - x) * (yn - y) +
                                               fn0 * (x - x0) * (yn - y) +
                                               f0n * (xn - x) * (y - y0) +
-                                              fnn * (x - x0) * (y - y0)) / (decimal)((xn - x0) * (yn - y0));
+                                              fnn * (x - x0) * (y - y0)) / ((xn - x0) * (yn - y0));
         }
 
         /// <summary>
@@ -439,7 +439,7 @@ namespace MathHelpers {
             return Decimal.Round((f00 * (xn - x) * (yn - y) +
                                               fn0 * (x - x0) * (yn - y) +
                                               f0n * (xn - x) * (y - y0) +
-                                              fnn * (x - x0) * (y - y0)) / (decimal)((xn - x0) * (yn - y0)), precisao);
+                                              fnn * (x - x0) * (y - y0)) / ((xn - x0) * (yn - y0)), precisao);
         }
         #endregion
 
