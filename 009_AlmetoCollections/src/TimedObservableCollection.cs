@@ -58,10 +58,10 @@ namespace Almeto.Collections
         {
             base.SetItem(index, item);
 
-            TaskItem(item);
+            RestartTimer(item);
         }
 
-        private void TaskItem(TimedItem<T> item)
+        private void RestartTimer(TimedItem<T> item)
         {
             item.Timed = false;
 
