@@ -35,17 +35,17 @@ namespace ALMETO.Controls
             }
 
             //encaixa colunas de acordo com o tamanho da janela
-            var enumerable = InternalChildren.GetEnumerator();
+            var enumerator = InternalChildren.GetEnumerator();
             double width = 0;
 
             // One column is added per visible child while the running sum is below the width. The
             // child that crosses the width is still added, so children of 200 each in 500 give
             // three columns (600), which the next loop trims to two. The first visible child always
             // makes a column, even in no width.
-            while ((width < availableSize.Width || _columnWidths.Count == 0) && enumerable.MoveNext())
-                if (AnalyzeChild((UIElement)enumerable.Current))
+            while ((width < availableSize.Width || _columnWidths.Count == 0) && enumerator.MoveNext())
+                if (AnalyzeChild((UIElement)enumerator.Current))
                 {
-                    var desiredSize = ((UIElement)enumerable.Current).DesiredSize;
+                    var desiredSize = ((UIElement)enumerator.Current).DesiredSize;
                     width += desiredSize.Width;
                     _columnWidths.Add(desiredSize.Width);
                 }
@@ -57,15 +57,15 @@ namespace ALMETO.Controls
             {
                 // Each call leaves the enumerator on the current child, so the following loop
                 // resumes with the next child.
-                index = DecreaseColumnCount((UIElement)enumerable.Current, enumerable, ((UIElement)enumerable.Current).DesiredSize.Width);
+                index = DecreaseColumnCount((UIElement)enumerator.Current, enumerator, ((UIElement)enumerator.Current).DesiredSize.Width);
             }
 
             //seta largura dos elementos de acordo com o tamanho dos maiores controles e arruma para caber na tela
-            while (enumerable.MoveNext())
+            while (enumerator.MoveNext())
             {
-                if (AnalyzeChild((UIElement)enumerable.Current))
+                if (AnalyzeChild((UIElement)enumerator.Current))
                 {
-                    var desiredSize = ((UIElement)enumerable.Current).DesiredSize;
+                    var desiredSize = ((UIElement)enumerator.Current).DesiredSize;
                     // Size is a struct, so the gap changes only this copy, not the child's
                     // DesiredSize.
                     desiredSize.Width += xGap;
@@ -76,7 +76,7 @@ namespace ALMETO.Controls
 
                         while (!IsWidthValid(availableSize))
                         {
-                            index = DecreaseColumnCount((UIElement)enumerable.Current, enumerable, desiredSize.Width);
+                            index = DecreaseColumnCount((UIElement)enumerator.Current, enumerator, desiredSize.Width);
                         }
                     }
 
@@ -88,17 +88,17 @@ namespace ALMETO.Controls
                 }
             }
             
-            enumerable.Reset();
+            enumerator.Reset();
 
             double height = 0;
             index = 0;
 
             //seta a altura das linhas de acordo com o tamanho dos maiores controles
-            while (enumerable.MoveNext())
+            while (enumerator.MoveNext())
             {
-                if (AnalyzeChild((UIElement) enumerable.Current))
+                if (AnalyzeChild((UIElement) enumerator.Current))
                 {
-                    Size desiredSize = ((UIElement) enumerable.Current).DesiredSize;
+                    Size desiredSize = ((UIElement) enumerator.Current).DesiredSize;
 
                     if (desiredSize.Height > height)
                     {
