@@ -105,7 +105,7 @@ namespace MVVMHelpers.Behaviors
         /// </summary>
         public object CopyData
         {
-            get { return (object)GetValue(CopyDataProperty); }
+            get { return GetValue(CopyDataProperty); }
             set { SetValue(CopyDataProperty, value); }
         }
 
