@@ -318,7 +318,7 @@ namespace AnalisadorLogico2
 			}
 		}
 
-		private ushort _numDados = 4096;
+		private ushort _numDados = DefaultNumDados;
 		public ushort NumDados
 		{
 			get { return _numDados; }
@@ -722,23 +722,23 @@ namespace AnalisadorLogico2
 			ExplicityObservableCollection<Point> cPoints = Fase.Points;
 			var calc = new CalcRpmResponse();
 
-			double? lastI = null;
-			double? lastJ = null;
+			double? edgeFromY = null;
+			double? edgeToY = null;
 
 			int i;
 			for (i = 1; i < cPoints.Count; i++)
 			{
-				Point point = cPoints[i - 1];
-				Point point2 = cPoints[i];
+				Point lastPoint = cPoints[i - 1];
+				Point point = cPoints[i];
 
-				double ii = point.Y;
-				double jj = point2.Y;
+				double lastY = lastPoint.Y;
+				double y = point.Y;
 
-				if (Math.Abs(ii - jj) > 0.0001)
+				if (Math.Abs(lastY - y) > 0.0001)
 				{
-					lastI = ii;
-					lastJ = jj;
-					calc.T0 = point.X;
+					edgeFromY = lastY;
+					edgeToY = y;
+					calc.T0 = lastPoint.X;
 					break;
 				}
 			}
@@ -748,15 +748,15 @@ namespace AnalisadorLogico2
 			i++;
 			for (; i < cPoints.Count; i++)
 			{
-				Point point = cPoints[i - 1];
-				Point point2 = cPoints[i];
+				Point lastPoint = cPoints[i - 1];
+				Point point = cPoints[i];
 
-				double ii = point.Y;
-				double jj = point2.Y;
+				double lastY = lastPoint.Y;
+				double y = point.Y;
 
-				if (Math.Abs(ii - lastI.GetValueOrDefault()) < 0.0001 && Math.Abs(jj - lastJ.GetValueOrDefault()) < 0.0001)
+				if (Math.Abs(lastY - edgeFromY.GetValueOrDefault()) < 0.0001 && Math.Abs(y - edgeToY.GetValueOrDefault()) < 0.0001)
 				{
-					calc.T1 = point.X;
+					calc.T1 = lastPoint.X;
 					calc.NumVoltas = 2;
 
 					return calc;
@@ -1166,7 +1166,7 @@ namespace AnalisadorLogico2
 				AnteriorButton.IsEnabled = true;
 			}
 			Pagina p = Paginas[Pagina];
-			PaginaAtual = Paginas[Pagina];
+			PaginaAtual = p;
 			NumDados = p.NumDados;
 			Amostragem = p.Amostragem;
 			PaginaText.Text = (Pagina + 1) + "/" + TotalPagina;
@@ -1398,7 +1398,7 @@ namespace AnalisadorLogico2
 			// Added from the last channel down, so the legend lists channels top to bottom in the
 			// same order as the chart lanes. The loop ends on channel 0, which is then scrolled
 			// into view.
-			for (int i = 31; i >= 0; i--)
+			for (int i = NumCanais - 1; i >= 0; i--)
 			{
 				content = new ContentPresenter
 				{
@@ -1494,13 +1494,13 @@ namespace AnalisadorLogico2
 			else
 			{
 				App.DebugLog("USB", LogicAnalyzerStrings.DispositivoWinUSBLabel);
-				var winUsbDeviceDevice = usbDevice as WinUsbDevice;
-				if (winUsbDeviceDevice == null)
+				var winUsbDevice = usbDevice as WinUsbDevice;
+				if (winUsbDevice == null)
 					return false;
-				_mainUsbDevice = winUsbDeviceDevice;
+				_mainUsbDevice = winUsbDevice;
 				
-				if (!winUsbDeviceDevice.GetAssociatedInterface((byte)(args.Interf - 1), out WinUsbDevice associatedInterfaceDevice))
-					associatedInterfaceDevice = winUsbDeviceDevice;
+				if (!winUsbDevice.GetAssociatedInterface((byte)(args.Interf - 1), out WinUsbDevice associatedInterfaceDevice))
+					associatedInterfaceDevice = winUsbDevice;
 
 				usbDevice = associatedInterfaceDevice;
 			}
