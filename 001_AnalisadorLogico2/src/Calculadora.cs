@@ -29,12 +29,12 @@ namespace AnalisadorLogico2
             // Elapsed time between the two timestamps, in seconds. A zero difference or zero
             // NumVoltas leads to a division by zero, so the result comes out as infinity or NaN
             // rather than a thrown exception.
-            double rpm = (double)(T1 - T0); // diferenca de tempo
+            double periodo = T1 - T0; // diferenca de tempo
             // Seconds become minutes per measured span. Example: T1 - T0 = 3 s gives 0.05 min;
             // with NumVoltas = 5 that is 0.01 min per turn, and 1 / 0.01 = 100 RPM.
-            rpm /= (double)60;
-            rpm /= (double)NumVoltas; // dividido pela quantidade de voltas de giro do disco de teste.
-            return Math.Round(1 / rpm); // inverso disso eh o RPM
+            periodo /= 60;
+            periodo /= NumVoltas; // dividido pela quantidade de voltas de giro do disco de teste.
+            return Math.Round(1 / periodo); // inverso disso eh o RPM
         }
     }
 
@@ -75,8 +75,7 @@ namespace AnalisadorLogico2
         public object Convert(object value, Type targetType, object parameter,
             CultureInfo culture)
         {
-            SolidColorBrush res = new SolidColorBrush((Color)value);
-            return res;
+            return new SolidColorBrush((Color)value);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter,

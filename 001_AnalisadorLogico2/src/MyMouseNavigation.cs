@@ -83,7 +83,7 @@ namespace AnalisadorLogico2
                 Point p1 = new Point(startSelectionPoint.X, Viewport.Output.Top);
                 Point p2 = new Point(endSelectionPoint.X, Viewport.Output.Bottom);
 
-                SetCurrentValue(SelectedScreeenRectProperty, new Rect(p1, p2));
+                SetCurrentValue(SelectedScreenRectProperty, new Rect(p1, p2));
             }
         }
 
@@ -140,7 +140,7 @@ namespace AnalisadorLogico2
 
             if (SelectedDataRect.IsEmpty)
             {
-                SetCurrentValue(SelectedScreeenRectProperty, Rect.Empty);
+                SetCurrentValue(SelectedScreenRectProperty, Rect.Empty);
             }
             else
             {
@@ -150,7 +150,7 @@ namespace AnalisadorLogico2
                 p1 = p1.DataToScreen(Viewport.Transform);
                 p2 = p2.DataToScreen(Viewport.Transform);
 
-                SetCurrentValue(SelectedScreeenRectProperty, new Rect(p1, p2));
+                SetCurrentValue(SelectedScreenRectProperty, new Rect(p1, p2));
             }
         }
 
@@ -234,9 +234,7 @@ namespace AnalisadorLogico2
 
             if (selectionAdorner != null)
             {
-                Rect screenRect = SelectedScreenRect;
-
-                selectionAdorner.Border = screenRect;
+                selectionAdorner.Border = SelectedScreenRect;
                 selectionAdorner.InvalidateVisual();
             }
 
@@ -265,52 +263,52 @@ namespace AnalisadorLogico2
             // A text box of 55×20 pixels and a square arrow box of 20×20 pixels, both converted to
             // data units below.
             Rect textSize = new Rect(0, 0, 55, 20);
-            Rect s1 = new Rect(0, 0, textSize.Height, textSize.Height);
+            Rect arrowSize = new Rect(0, 0, textSize.Height, textSize.Height);
 
-            Rect size = textSize.ScreenToData(Viewport.Transform);
-            Rect s = s1.ScreenToData(Viewport.Transform);
+            Rect textDataSize = textSize.ScreenToData(Viewport.Transform);
+            Rect arrowDataSize = arrowSize.ScreenToData(Viewport.Transform);
 
             DataRect selMinBounds = new DataRect(), selMaxBounds = new DataRect(), deltaBounds = new DataRect(),
                 leftBounds = new DataRect(), rightBounds = new DataRect(), boundsHoriz = new DataRect();
             //yDataPos is y coordinate where to display all labels
             var yDataPos = Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift) ?
-                Mouse.GetPosition(this).ScreenToData(Viewport.Transform).Y + s.Height / 2 : Viewport.Visible.YMax;
+                Mouse.GetPosition(this).ScreenToData(Viewport.Transform).Y + arrowDataSize.Height / 2 : Viewport.Visible.YMax;
 
-            selMinBounds.XMin = d.X - size.Width;
-            selMinBounds.YMin = yDataPos - size.Height;
-            selMinBounds.Width = size.Width;
-            selMinBounds.Height = size.Height;
+            selMinBounds.XMin = d.X - textDataSize.Width;
+            selMinBounds.YMin = yDataPos - textDataSize.Height;
+            selMinBounds.Width = textDataSize.Width;
+            selMinBounds.Height = textDataSize.Height;
 
             selMaxBounds.XMin = d.X + d.Width;
-            selMaxBounds.YMin = yDataPos - size.Height;
-            selMaxBounds.Width = size.Width;
-            selMaxBounds.Height = size.Height;
+            selMaxBounds.YMin = yDataPos - textDataSize.Height;
+            selMaxBounds.Width = textDataSize.Width;
+            selMaxBounds.Height = textDataSize.Height;
 
-            deltaBounds.XMin = d.X + d.Width / 2 - size.Width / 2;
-            deltaBounds.YMin = yDataPos - size.Height - s.Height / 2;
-            deltaBounds.Width = size.Width;
-            deltaBounds.Height = size.Height;
+            deltaBounds.XMin = d.X + d.Width / 2 - textDataSize.Width / 2;
+            deltaBounds.YMin = yDataPos - textDataSize.Height - arrowDataSize.Height / 2;
+            deltaBounds.Width = textDataSize.Width;
+            deltaBounds.Height = textDataSize.Height;
 
             leftBounds.XMin = d.X;
-            leftBounds.YMin = yDataPos - size.Height;
-            leftBounds.Width = s.Width;
-            leftBounds.Height = s.Height;
+            leftBounds.YMin = yDataPos - textDataSize.Height;
+            leftBounds.Width = arrowDataSize.Width;
+            leftBounds.Height = arrowDataSize.Height;
 
-            rightBounds.XMin = d.X + d.Width - s.Width;
-            rightBounds.YMin = yDataPos - size.Height;
-            rightBounds.Width = s.Width;
-            rightBounds.Height = s.Height;
+            rightBounds.XMin = d.X + d.Width - arrowDataSize.Width;
+            rightBounds.YMin = yDataPos - textDataSize.Height;
+            rightBounds.Width = arrowDataSize.Width;
+            rightBounds.Height = arrowDataSize.Height;
 
             boundsHoriz.XMin = d.X;
-            boundsHoriz.YMin = yDataPos - size.Height;
+            boundsHoriz.YMin = yDataPos - textDataSize.Height;
             boundsHoriz.Width = d.Width;
-            boundsHoriz.Height = s.Height;
+            boundsHoriz.Height = arrowDataSize.Height;
 
             // When the centred width label would overlap either arrow, it moves up one text height
             // so the three labels do not collide.
             if (deltaBounds.XMin < leftBounds.XMax || deltaBounds.XMax > rightBounds.XMin)
             {
-                deltaBounds.YMin = rightBounds.YMin - size.Height;
+                deltaBounds.YMin = rightBounds.YMin - textDataSize.Height;
             }
 
             // If the selection is narrower than the two arrow boxes, the arrows flip outside the
@@ -319,7 +317,7 @@ namespace AnalisadorLogico2
             {
                 leftBounds.XMin = d.X + d.Width;
                 rightBounds.XMin = d.X - rightBounds.Width;
-                selMinBounds.XMin = rightBounds.XMin - size.Width;
+                selMinBounds.XMin = rightBounds.XMin - textDataSize.Width;
                 selMaxBounds.XMin = leftBounds.XMax;
             }
 
@@ -362,7 +360,7 @@ namespace AnalisadorLogico2
 
         #region Selection Stuff
 
-        public static readonly DependencyProperty SelectedScreeenRectProperty =
+        public static readonly DependencyProperty SelectedScreenRectProperty =
           DependencyProperty.Register(
             "SelectedScreenRect",
             typeof(Rect),
@@ -389,8 +387,8 @@ namespace AnalisadorLogico2
 
         public Rect SelectedScreenRect
         {
-            get { return (Rect)GetValue(SelectedScreeenRectProperty); }
-            set { SetValue(SelectedScreeenRectProperty, value); }
+            get { return (Rect)GetValue(SelectedScreenRectProperty); }
+            set { SetValue(SelectedScreenRectProperty, value); }
         }
 
         public static readonly DependencyProperty SelectedDataRectProperty =
