@@ -29,8 +29,8 @@ namespace ControlExtensions
         private static Geometry BuildGeometry(GeometryDrawing gd, object value)
         {
             // A null value clears the geometry. An empty string still builds an empty geometry.
-            var t = value?.ToString();
-            if (t == null)
+            var text = value?.ToString();
+            if (text == null)
                 return null;
 
             // FontFamily has no default metadata, so it is null unless set; the system message
@@ -45,7 +45,7 @@ namespace ControlExtensions
             Typeface typeface = new Typeface(fontFamily, fontStyle, fontWeight, fontStretch);
             double size = GeometryDrawingExtensions.GetFontSize(gd);
             FormattedText ft = new FormattedText(
-                t, CultureInfo.CurrentUICulture, FlowDirection.LeftToRight,
+                text, CultureInfo.CurrentUICulture, FlowDirection.LeftToRight,
                 typeface, size, Brushes.Black);
 
             // Coordinates is the baseline origin. Subtracting Baseline moves it to the top-left

@@ -20,13 +20,13 @@ namespace ControlExtensions
         {
             // This assumes a Hyperlink; any other target throws a NullReferenceException once a
             // bool is set.
-            var op = d as Hyperlink;
+            var hyperlink = d as Hyperlink;
             if (e.NewValue is bool)
             {
                 if ((bool)e.NewValue)
-                    op.RequestNavigate += new RequestNavigateEventHandler(OnRequestNavigate);
+                    hyperlink.RequestNavigate += new RequestNavigateEventHandler(OnRequestNavigate);
                 else
-                    op.RequestNavigate -= new RequestNavigateEventHandler(OnRequestNavigate);
+                    hyperlink.RequestNavigate -= new RequestNavigateEventHandler(OnRequestNavigate);
             }
         }
 
